@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GT2_ColorManager : ScriptableObject {
+
+    public List<Color> uniformColors;
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class FP_UniqueAppearanceGT2 : MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameBallController_Tutorial : GameBallController_Base 
+{
+	
+}

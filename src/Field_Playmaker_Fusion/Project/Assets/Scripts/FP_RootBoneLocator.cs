@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FP_RootBoneLocator : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+}

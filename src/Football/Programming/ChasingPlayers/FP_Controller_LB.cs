@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class FP_Controller_LB : FP_Controller_DB
+{
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using PathologicalGames;
+
+public class PlayerLoader_MiniGame1 : PlayerLoader_Base
+{
+
+
+}
