@@ -75,7 +75,7 @@ public abstract class ScoreKeeper_Base : MessengerEnabledBehavior {
 			if(_instance == null)
 			{
 				GameObject newGO = new GameObject();
-				_instance = newGO.AddComponent<ScoreKeeper_Base>();
+				_instance = newGO.AddComponent<ScoreKeeper_StandardGame>();
 				newGO.name = "__GameplayControllers";
 				
 			}

@@ -227,7 +227,7 @@ public class ReactionController : MessengerEnabledBehavior
 		}
 		
 		if(DownAndDistanceController.Instance.Down == 1 && _playResult != PlayResults.Touchdown && _playResult != PlayResults.Interception && _playResult != PlayResults.Safety
-		   && ScoreKeeper_Base.Instance.ConvertMode == ScoreKeeper_Base.ConversionMode.Normal)
+		   && ScoreKeeper_Base.Instance.ConvertMode == ScoreKeeper_Base.ConvertModes.None)
 		{
 			if(DownAndDistanceController.Instance.BallFieldPosition > _playStartPosition)
 			{

@@ -172,7 +172,7 @@ public class PlayerAssignments_StandardGame : PlayerAssignments_Base  {
 	
 	public static bool IsZoneCoverage(DefenderAssignments.Cover cover)
 	{
-			if (cover == DefenderAssignments.Cover.OffZone){
+			if (cover == DefenderAssignments.Cover.Zone){
 				return true;
 			}
 			return false;

@@ -134,7 +134,7 @@ public class Team_Defense : Team_Base {
 		
 		FP_Controller_Base blitzer = null;
 		
-		if (LB.DefensiveCover == DefenderAssignments.Cover.OffZone || LB.DefensiveCover == DefenderAssignments.Cover.MidZone || LB.DefensiveCover == DefenderAssignments.Cover.DeepZone){
+		if (LB.DefensiveCover == DefenderAssignments.Cover.Zone){
 			lineBackerInCoverage = true;
 		}
 		

@@ -695,7 +695,7 @@ public class InputController : MessengerEnabledBehavior
 
 		if (_player != null)
 		{
-			if (_player.Motor.SpecialMove == FP_Controller_Base.SpecialMoves.None)
+			if (_player.Motor.SpecialMove == FP_Motor.SpecialMoves.None)
 			{
 				standardAngle = GT_Helpers.StandardAngle(swipeAngle);
 				swipeDirection = SwipeDirection(standardAngle, SwipeDiagnolMode.SixDirections);

@@ -294,7 +294,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 		// Hang out until the try button is pressed...
 		yield return StartCoroutine(WaitForTryButton());
 		
-		_tutorialInstructions.SetFingerActive(0);
+		_tutorialInstructions.SetFingerActive(0, true);
 		// Game is in progress...
 		InputController.Instance.qbScrambleEnabled = false;
 		InputController.Instance.touchPassEnabled = true;
@@ -453,7 +453,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 		yield return StartCoroutine(WaitForTryButton());
 
 		// Start Up Game
-		_tutorialInstructions.SetFingerActive(2);
+		_tutorialInstructions.SetFingerActive(2, true);
 		InputController.Instance.qbScrambleEnabled = false;
 		InputController.Instance.touchPassEnabled = true;
 		InputController.Instance.CurrentState = InputController.ControlStates.Pass;
@@ -1147,7 +1147,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 		yield return new WaitForSeconds(0.2f);
 		InputController.Instance.CurrentState = InputController.ControlStates.Runner;		
 		_runTutorialEvent = Messenger.TutorialEvents.Joystick;	
-		_tutorialInstructions.SetFingerActive(10);	
+		_tutorialInstructions.SetFingerActive(10, true);	
 	}
 	
 	private IEnumerator DelayTurboEvent()
@@ -1169,7 +1169,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 		BoostController.Instance.turboDeactivated = false;
 		PanelController2.Instance.DisplayTurboPanel(true);
 		yield return new WaitForSeconds(0.3f);
-		_tutorialInstructions.SetFingerActive(11);		
+		_tutorialInstructions.SetFingerActive(11, true);		
 		InputController.Instance.CurrentState = InputController.ControlStates.Runner;		
 		_runTutorialEvent = Messenger.TutorialEvents.Turbo;	
 		
@@ -1196,7 +1196,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 		yield return new WaitForSeconds(0.3f);		
 		
 		_runTutorialEvent = Messenger.TutorialEvents.SwipeJump;		
-		_tutorialInstructions.SetSwipeActive(true);
+		_tutorialInstructions.SetSwipeActive(true, 0f);
 		InputController.Instance.CurrentState = InputController.ControlStates.Runner;		
 	}
 
@@ -1799,7 +1799,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 	//===============================*		
 	#region SINGLETON ACCESS
 	
-	public static SceneScript_Tutorial Instance
+	public static SceneScript_Tutorial2 Instance
 	{
 		get
 		{
@@ -1807,7 +1807,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 			if(!_instance)
 			{
 				// check if a SceneScript_Tutorial is already available in the scene graph
-				SceneScript_Tutorial[] controllers = FindObjectsOfType(typeof(SceneScript_Tutorial)) as SceneScript_Tutorial[];
+				SceneScript_Tutorial2[] controllers = FindObjectsOfType(typeof(SceneScript_Tutorial2)) as SceneScript_Tutorial2[];
 				if(controllers.Length > 0)
 				{
 					// set our singleton instance
@@ -1820,11 +1820,11 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 			{
 				// Create a new scene script object
 				GameObject gameObj = new GameObject();
-				_instance = gameObj.AddComponent<SceneScript_Tutorial>();
+				_instance = gameObj.AddComponent<SceneScript_Tutorial2>();
 				gameObj.name = "__SceneScriptController";	               
 			}
 			
-			return (SceneScript_Tutorial)_instance;	
+			return (SceneScript_Tutorial2)_instance;	
 		}
 	}
 	#endregion

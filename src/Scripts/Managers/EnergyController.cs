@@ -309,7 +309,7 @@ public class EnergyController : MessengerEnabledBehavior {
     {
         yield return base.NotEnoughEnergy();
 
-        PanelController.Instance.ShowPanelNoAnimation("Panel-QuickCharge");
+        PanelController.Instance.ShowPanelNoAnimation("Panel-QuickCharge", false, Vector3.zero);
 
 
     }

@@ -365,7 +365,7 @@ public class PlayPreview2 : MessengerEnabledBehavior
         //Move to route values which are the opposite y value to the 2D client version
         routeStartPos.z = routeStartPos.z * -1;
 
-        List<WayPoint> routeWayPoints = FP_Routes.RetrieveRouteFromDB(route, routeVersion, routeStartPos);
+        List<WayPoint> routeWayPoints = FP_Routes.RetrieveRouteFromDB(route, routeVersion, routeStartPos, false);
 
         // Set up the junk for 3D World
         Vector3 temp = routeStartPos;

@@ -79,7 +79,7 @@ public class DefensivePlay : ICopyPaste
 		List<DefenderAssignments> tempList = new List<DefenderAssignments> { DB1Assignments, DB2Assignments, DB3Assignments,LBAssignments };
 
 		foreach (var item in tempList) {
-			if (item.Snap == DefenderAssignments.AssignTypes.PreSnap && item.Zones.Count > 0){
+			if (item.Snap == DefenderAssignments.Cover.Zone && item.Zones.Count > 0){
 				result.Add(item.Zones[0]);
 			}
 		}

@@ -200,7 +200,7 @@ public class Messenger : MonoBehaviour
 			GameplayEventOccurred( gamePlayEvent);
 	}
 
-	public static void ReportBallEvent( BallEvents ballEvent, Football football)
+	public static void ReportBallEvent( BallEvents ballEvent, Football football = null)
 	{
 		if( BallEventOccurred != null) 
 			BallEventOccurred( ballEvent, football);

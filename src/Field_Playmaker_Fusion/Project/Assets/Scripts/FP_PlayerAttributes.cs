@@ -103,6 +103,7 @@ public class FP_PlayerAttributes : MonoBehaviour
 		MediumTone,
 		LightTone
 	}
+	public enum PlayerStatus {None, Active, Bench, FreeAgent, NewFreeAgent}
 
 	public FP_Appearance Appearance
 	{

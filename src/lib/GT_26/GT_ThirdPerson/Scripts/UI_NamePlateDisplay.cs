@@ -135,7 +135,7 @@ public class UI_NamePlateDisplay : MonoBehaviour
 			gameObject.SetActive(false);
 			return;
 		}
-		FP_PlayerAttributes.Player playerData = player.Attributes;
+		FP_PlayerAttributes playerData = player.Attributes;
 		
 		nameLabel.text = playerData.LastName.ToUpper();
         statsWheel.SetStatsWheelValue((int)playerData.Overall, true);

@@ -1301,7 +1301,7 @@ public class FP_Controller_DB : FP_Controller_Base
             CurrentState = PlayerStates.ReactGoToPoint;
         }else
         {
-            CurrentState = UnityEngine.Random.value > 0.7f ? PlayerStates.CelebrateA : PlayerStates.CelebrateC;
+            CurrentState = UnityEngine.Random.value > 0.7f ? PlayerStates.ReactInPlace : PlayerStates.ReactGoToPoint;
         }
         yield return null;
     }

@@ -118,7 +118,7 @@ public abstract class GameplayController_Base : MessengerEnabledBehavior
             }
             if (_instance == null) {
                 var container = new GameObject ();
-                _instance = container.AddComponent<GameplayController_Base> ();
+                _instance = container.AddComponent<GameplayController_StandardGame> ();
                 container.name = "__GameplayControllers";
             }
             return _instance;

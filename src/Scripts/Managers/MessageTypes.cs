@@ -1,0 +1,7 @@
+// The values of CharacterMessages.nType.
+public enum MessageTypes
+{
+    MainText = 1,
+    ReplyText,
+    FreeAgent
+}

@@ -1,0 +1,4 @@
+// Named by `using` in MessengerEnabledBehavior; nothing in it is used.
+namespace Rewards
+{
+}

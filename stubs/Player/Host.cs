@@ -1,0 +1,166 @@
+// Stand-in for the Unity player's loop: starts the scene, runs frames and the typed commands of DESIGN.md.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class Host
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    static float _energy = -1f;
+    static int _charges;
+
+    static Host()
+    {
+        EnergyController.UpdateEnergyDisplay += (e, c) => { _energy = e; _charges = c; };
+    }
+
+    // Builds the game's scene afresh and runs the start sequence for `settle` seconds.
+    public static Host Start(float settle = 3f)
+    {
+        EngineLoop.Reset();
+        _energy = -1f;
+        EngineLoop.LevelLoader = Scene.Build;
+        Application.LoadLevel(Settings.MainMenu);
+        EngineLoop.Run(settle);
+        return new Host();
+    }
+
+    public bool Quit { get; private set; }
+
+    public string Command(string line)
+    {
+        string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#")) return "";
+        try
+        {
+            switch (a[0])
+            {
+                case "wait": EngineLoop.Run(F(a[1])); return "";
+                case "send": return Send(a[1], a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null);
+                case "tap": Touches(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[1]), F(a[2])), 0f); return "";
+                case "swipe": Touches(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), a.Length > 5 ? F(a[5]) : 0.2f); return "";
+                case "key": Input.FeedKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); EngineLoop.Step(); EngineLoop.Step(); return "";
+                case "pause": Application.FeedFocus(false); EngineLoop.Step(); return "";
+                case "resume": Application.FeedFocus(true); EngineLoop.Step(); return "";
+                case "show": return Show();
+                case "quit": Application.Quit(); Quit = true; return "";
+                default: return "unknown command: " + a[0];
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            return "bad command: " + line.Trim();
+        }
+    }
+
+    static float F(string s) { return float.Parse(s, Inv); }
+
+    // What a UI button's listener does: a message to the named object, the argument typed as the receiver's parameter.
+    static string Send(string target, string method, string arg)
+    {
+        GameObject go = GameObject.Find(target);
+        if (go == null) return "no active object " + target;
+        if (arg == null) go.SendMessage(method);
+        else
+        {
+            Type t = go.GetComponents<MonoBehaviour>().Where(c => c != null)
+                .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(x => x.Name == method && x.GetParameters().Length == 1).Select(x => x.GetParameters()[0].ParameterType)
+                .OrderBy(x => x == typeof(string) ? 0 : 1).FirstOrDefault(x => x == typeof(string) || x.IsEnum || x.IsPrimitive) ?? typeof(string);
+            go.SendMessage(method, t.IsEnum ? Enum.Parse(t, arg, true) : t == typeof(string) ? arg : Convert.ChangeType(arg, t, Inv));
+        }
+        EngineLoop.Step();
+        return "";
+    }
+
+    // One finger: Began at `from`, Moved frames along the way, Ended at `to` (a tap when seconds is 0).
+    static void Touches(Vector2 from, Vector2 to, float seconds)
+    {
+        int moves = Mathf.Max(0, Mathf.RoundToInt(seconds / EngineLoop.FrameTime) - 1);
+        Vector2 last = from;
+        for (int i = 0; i <= moves + 1; i++)
+        {
+            Vector2 p = i == 0 ? from : i > moves ? to : Vector2.Lerp(from, to, (float)i / (moves + 1));
+            TouchPhase ph = i == 0 ? TouchPhase.Began : i > moves ? TouchPhase.Ended : TouchPhase.Moved;
+            Input.FeedTouches(new[] { new Touch { fingerId = 0, position = p, deltaPosition = p - last, deltaTime = EngineLoop.FrameTime, phase = ph, tapCount = 1 } });
+            Input.FeedMouse(p, ph != TouchPhase.Ended);
+            last = p;
+            EngineLoop.Step();
+        }
+        Input.FeedTouches(new Touch[0]);
+        EngineLoop.Step();
+    }
+
+    static string Show()
+    {
+        var sb = new StringBuilder();
+        var mode = Object.FindObjectOfType<GT_GameModeController>();
+        var scene = Object.FindObjectOfType<SceneScript_Base>();
+        var play = Object.FindObjectOfType<GameplayController_Base>();
+        sb.Append("mode: ").Append(mode != null ? mode.CurrentGameMode.ToString() : "-");
+        sb.Append("  scene: ").Append(scene != null ? scene.CurrentState.ToString() : "-");
+        sb.Append("  play: ").Append(play != null ? play.CurrentState.ToString() : "-").AppendLine();
+        var account = Object.FindObjectOfType<AccountController>();
+        sb.Append("cash: ").Append(account != null ? account.Cash.ToString(Inv) : "-");
+        var energy = Object.FindObjectOfType<EnergyController>();
+        sb.Append("  energy: ").Append(_energy < 0 ? "-" : _energy.ToString("0.00", Inv)).Append("  charges: ").Append(energy != null ? energy.ChargesAvailable : _charges).AppendLine();
+        foreach (string root in new[] { "UI2", "UI Root" })
+        {
+            GameObject r = GameObject.Find(root);
+            if (r != null) Panels(r.transform, sb);
+        }
+        if (play == null) return sb.ToString().TrimEnd();
+        var score = Object.FindObjectOfType<ScoreKeeper_Base>();
+        if (score != null) sb.AppendFormat(Inv, "score: {0}  to beat: {1}\n", score.CurrentScore, score.ScoreToBeat);
+        var dd = Object.FindObjectOfType<DownAndDistanceController>();
+        if (dd != null) sb.AppendFormat(Inv, "down: {0} & {1:0.#}  line of scrimmage: {2:0.#}\n", dd.Down, dd.Distance, dd.LineOfScrimmage);
+        var clock = Object.FindObjectOfType<Clocks>();
+        if (clock != null) sb.AppendFormat(Inv, "clock: {0:0.0}  time-outs: {1}  running: {2}\n", clock.GameTime, clock.TimeOuts, clock.ClockRunning);
+        var ball = Object.FindObjectOfType<GameBallController_Base>();
+        if (ball != null)
+        {
+            sb.Append("ball: ").Append(ball.BallStatus);
+            if (ball.ActiveBall != null) sb.Append(" at ").Append(V(ball.ActiveBall.transform.position));
+            if (ball.BallCarrier != null) sb.Append(" carrier ").Append(ball.BallCarrier.name);
+            sb.AppendLine();
+        }
+        GameObject camGo = GameObject.Find("GamePlayCamera");
+        Camera cam = camGo != null ? camGo.GetComponent<Camera>() : null;
+        foreach (FP_Controller_Base p in Object.FindObjectsOfType<FP_Controller_Base>().OrderBy(p => p.name))
+        {
+            var at = p.GetComponent<FP_PlayerAttributes>();
+            sb.Append("player ").Append(p.name).Append(" \"").Append(at != null ? at.FirstName + " " + at.LastName : "").Append("\" ")
+              .Append(p.CurrentState).Append(" at ").Append(V(p.transform.position));
+            if (cam != null) { Vector3 s = cam.WorldToScreenPoint(p.transform.position); sb.AppendFormat(Inv, " screen ({0:0},{1:0})", s.x, s.y); }
+            sb.AppendLine();
+        }
+        return sb.ToString().TrimEnd();
+    }
+
+    static string V(Vector3 v) { return string.Format(Inv, "({0:0.0},{1:0.0},{2:0.0})", v.x, v.y, v.z); }
+
+    // Active Panel-* objects and the active texts under them.
+    static void Panels(Transform t, StringBuilder sb)
+    {
+        foreach (Transform c in t)
+        {
+            if (!c.gameObject.activeInHierarchy) continue;
+            if (c.name.StartsWith("Panel-"))
+            {
+                sb.Append("panel ").Append(c.name);
+                foreach (Behaviour b in c.GetComponentsInChildren<Behaviour>())
+                {
+                    PropertyInfo p = b.enabled ? b.GetType().GetProperty("text", typeof(string)) : null;
+                    string s = p != null ? p.GetValue(b) as string : null;
+                    if (!string.IsNullOrEmpty(s)) sb.Append(" | ").Append(b.name).Append(": \"").Append(s.Replace("\n", " ")).Append('"');
+                }
+                sb.AppendLine();
+            }
+            else Panels(c, sb);
+        }
+    }
+}

@@ -1,0 +1,108 @@
+// Stand-in for the Unity project's prefabs: templates registered with Resources (assets, never awoken) and put in the pools.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using PathologicalGames;
+using UnityEngine;
+
+public static class Prefabs
+{
+    // Game-mode prefabs GT_GameModeController loads: "__GamePlayControllers_<mode>" and "__SceneScriptController_<mode>".
+    static readonly string[][] Modes =
+    {
+        new[] { "StandardGame", "SceneScript_StandardGame",
+            "GameplayController_StandardGame Clocks ScoreKeeper_StandardGame DownAndDistanceController_StandardGame GameBallController_Base" },
+        new[] { "Tutorial", "SceneScript_Tutorial2",
+            "GameplayController_Tutorial Clocks_Tutorial Scorekeeper_Tutorial DownAndDistanceController_Tutorial GameBallController_Tutorial" },
+        new[] { "MiniGame1", "SceneScript_MiniGame1",
+            "GameplayController_MiniGame1 Clocks_MiniGame1 ScoreKeeper_MiniGame1 DownAndDistanceController_MiniGame1 GameBallController_MiniGame TargetController_Base PlayerLoader_MiniGame1 GameRules_Base LevelController_Base MG_StatsTracker" },
+    };
+
+    // Other Resources paths the code loads whose components matter.
+    static readonly string[] Loose =
+    {
+        "Routes/Route: RageSpline MeshRenderer", "Routes/FieldArrowhead: MeshRenderer", "LineOfScrimmageObjects",
+    };
+
+    static readonly List<KeyValuePair<string, GameObject>> Pooled = new List<KeyValuePair<string, GameObject>>();
+    static GameObject _first;
+
+    // Once after each engine reset (registered assets outlive level loads).
+    public static void Register()
+    {
+        if (_first != null) return;
+        Pooled.Clear();
+        foreach (string[] m in Modes)
+        {
+            GameObject gp = Template("__GamePlayControllers_" + m[0], m[2]);
+            var teams = new GameObject("__TeamControllers");
+            teams.transform.SetParent(gp.transform, false);
+            Scene.Add(teams, m[0] == "MiniGame1" ? "Team_Offense" : "Team_Offense Team_Defense");
+            Scene.Wire(gp, 1);
+            if (m == Modes[0]) _first = gp;
+            Template("__SceneScriptController_" + m[0], m[1]);
+        }
+        foreach (string l in Loose)
+        {
+            string[] p = l.Split(':');
+            Template(p[0], p.Length > 1 ? p[1] : "");
+        }
+        foreach (string body in BodyTypes()) Pooled.Add(new KeyValuePair<string, GameObject>("PlayerSpawnPool", Player(body)));
+    }
+
+    // A prefab asset at a Resources path, with the given components and its references wired.
+    public static GameObject Template(string path, string comps)
+    {
+        var go = new GameObject(Path.GetFileName(path));
+        if (!string.IsNullOrEmpty(comps)) Scene.Add(go, comps);
+        Resources.Register(path, go);
+        Scene.Wire(go, 1);
+        return go;
+    }
+
+    public static void FillPools()
+    {
+        foreach (var p in Pooled) Scene.Named[p.Key].GetComponent<SpawnPool>().prefabs[p.Value.name] = p.Value.transform;
+    }
+
+    // The body types of the bundled database: one player prefab each.
+    static IEnumerable<string> BodyTypes()
+    {
+        using (var c = new SqliteConnection("Data Source=:memory:"))
+        {
+            c.Open();
+            var cmd = c.CreateCommand();
+            cmd.CommandText = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "GameDB.sql"));
+            cmd.ExecuteNonQuery();
+            cmd.CommandText = "SELECT sPrefabName FROM BodyTypes ORDER BY nBodyTypeID";
+            var names = new List<string>();
+            using (var r = cmd.ExecuteReader()) while (r.Read()) names.Add(r.GetString(0));
+            return names;
+        }
+    }
+
+    // A player: controller by position (QB_, WR_, DB_, LB_ in the body's name), motor, avatar, attributes, looks, routes,
+    // the rotator holding the model with its hand locators, debug state text, catch collider and speed trail.
+    static GameObject Player(string body)
+    {
+        string pos = body.Split('_')[0];
+        var go = new GameObject(body);
+        Resources.Register("Pools/PlayerSpawnPool/" + body, go);
+        go.tag = pos == "QB" || pos == "WR" ? "OffensivePlayer" : "DefensivePlayer";
+        Scene.Add(go, "CharacterController FP_Controller_" + pos + " FP_Motor FP_AvatarController FP_PlayerAttributes FP_Appearance FP_Routes FP_Target Pursuers");
+        Scene.MakeIn(go, "Rotator/Model: Animator SkinnedMeshRenderer");
+        Scene.MakeIn(go, "Rotator/Model/Visor: MeshRenderer");
+        Scene.MakeIn(go, "Rotator/Model/Root: FP_RootBoneLocator");
+        Scene.MakeIn(go, "Rotator/Model/Root/R_Hand/R_Hand_Locator");
+        Scene.MakeIn(go, "Rotator/Model/Root/L_Hand/L_Hand_Locator");
+        Scene.MakeIn(go, "StatePivot/StateText: TextMesh");
+        Scene.MakeIn(go, "CatchIndicator: MeshRenderer");
+        GameObject c = Scene.MakeIn(go, "Rotator/CatchCollider: SphereCollider FP_CatchCollider");
+        c.GetComponent<SphereCollider>().isTrigger = true;
+        c.layer = LayerMask.NameToLayer("CatchCollider");
+        Scene.MakeIn(go, "SpeedParticles: TrailRenderer");
+        Scene.Wire(go, 1);
+        return go;
+    }
+}
