@@ -20,23 +20,24 @@ public class DB : MonoBehaviour
         get
         {
             if (!_instance)
-            {
-                DB[] objs = FindObjectsOfType(typeof(DB)) as DB[];
-                if (objs.Length > 0)
-                    _instance = objs[0];
-            }
-            if (_instance == null)
-            {
-                GameObject gd = GameObject.Find("__GameData");
-                if (gd == null)
-                {
-                    gd = new GameObject();
-                    gd.name = "__GameData";
-                }
-                _instance = gd.AddComponent<DB>();
-            }
+                _instance = GameDataComponent<DB>();
             return _instance;
         }
+    }
+
+    // The scene's component of type T, else a new one on "__GameData".
+    public static T GameDataComponent<T>() where T : Component
+    {
+        T found = FindObjectOfType<T>();
+        if (found != null)
+            return found;
+        GameObject gd = GameObject.Find("__GameData");
+        if (gd == null)
+        {
+            gd = new GameObject();
+            gd.name = "__GameData";
+        }
+        return gd.AddComponent<T>();
     }
 
     public SQLiteDB db

@@ -19,10 +19,26 @@ public static class Prefabs
             "GameplayController_MiniGame1 Clocks_MiniGame1 ScoreKeeper_MiniGame1 DownAndDistanceController_MiniGame1 GameBallController_MiniGame TargetController_Base PlayerLoader_MiniGame1 GameRules_Base LevelController_Base MG_StatsTracker" },
     };
 
-    // Other Resources paths the code loads whose components matter.
+    // Other Resources paths the code loads: ones whose components matter, and art the code loads untyped.
     static readonly string[] Loose =
     {
         "Routes/Route: RageSpline MeshRenderer", "Routes/FieldArrowhead: MeshRenderer", "LineOfScrimmageObjects",
+        "Controls/DirectionIndicator: MeshRenderer", "ChaseWaypoint1: MeshRenderer",
+    };
+
+    // Pool prefabs: "pool/name: components" (#Tag), parts as "pool/name/child: components".
+    static readonly string[] PoolParts =
+    {
+        "FootballSpawnPool/Football_Standard: #Football Football Rigidbody SphereCollider Pursuers",
+        "FootballSpawnPool/Football_Standard/FootballZTransform/FootballMesh: MeshRenderer",
+        "FootballSpawnPool/Football_Standard/passTrail: TrailRenderer", "FootballSpawnPool/Football_Standard/bulletTrail: TrailRenderer",
+        "FootballSpawnPool/Football_MiniGameRoot: #Football Football Rigidbody SphereCollider Pursuers",
+        "FootballSpawnPool/Football_MiniGameRoot/FootballZTransform/FootballMesh: MeshRenderer",
+        "FootballSpawnPool/Football_MiniGameRoot/passTrail: TrailRenderer", "FootballSpawnPool/Football_MiniGameRoot/bulletTrail: TrailRenderer",
+        "FootballSpawnPool/Player_Football: MeshRenderer",
+        "UISpawnPool/LinePrefab: Image", "UISpawnPool/ArrowheadPrefab: Image", "UISpawnPool/PlayerCirclePrefab: Image",
+        "ActionSpawnPool/TargetScoreActionPrefab: ActionTextUGUI", "ActionSpawnPool/FieldActionPrefab: ActionTextUGUI",
+        "ObjectRendererSpawnPool/UIObjectRenderer: UIObjectRenderer", "ObjectRendererSpawnPool/UIObjectRenderer/renderCamera: Camera",
     };
 
     static readonly List<KeyValuePair<string, GameObject>> Pooled = new List<KeyValuePair<string, GameObject>>();
@@ -48,13 +64,27 @@ public static class Prefabs
             string[] p = l.Split(':');
             Template(p[0], p.Length > 1 ? p[1] : "");
         }
+        var made = new Dictionary<string, GameObject>();
+        foreach (string l in PoolParts)
+        {
+            string[] lc = l.Split(new[] { ':' }, 2), p = lc[0].Split(new[] { '/' }, 3);
+            if (!made.TryGetValue(p[1], out GameObject go))
+            {
+                made[p[1]] = go = new GameObject(p[1]);
+                Resources.Register("Pools/" + p[0] + "/" + p[1], go);
+                Pooled.Add(new KeyValuePair<string, GameObject>(p[0], go));
+            }
+            if (p.Length > 2) Scene.MakeIn(go, p[2] + ":" + lc[1]);
+            else Scene.Add(go, lc[1]);
+        }
+        foreach (GameObject go in made.Values) Scene.Wire(go, 1);
         foreach (string body in BodyTypes()) Pooled.Add(new KeyValuePair<string, GameObject>("PlayerSpawnPool", Player(body)));
     }
 
     // A prefab asset at a Resources path, with the given components and its references wired.
-    public static GameObject Template(string path, string comps)
+    public static GameObject Template(string path, string comps, bool ui = false)
     {
-        var go = new GameObject(Path.GetFileName(path));
+        var go = ui ? new GameObject(Path.GetFileName(path), typeof(RectTransform)) : new GameObject(Path.GetFileName(path));
         if (!string.IsNullOrEmpty(comps)) Scene.Add(go, comps);
         Resources.Register(path, go);
         Scene.Wire(go, 1);

@@ -75,7 +75,7 @@ public static class Scene
     static readonly Dictionary<string, string> FieldParts = new Dictionary<string, string>
     {
         { "ReactionCamera.reactionCamera", "Camera SmoothLookAt" },
-        { "UIMenuController_TeamManager2.playerSlotPrefab", "UITeamPlayerSlot2" },
+        { "UIMenuController_TeamManager2.playerSlotPrefab", "UITeamPlayerSlot2 UI_PlayerRenderer" },
         { "UIMenuController_FreeAgency2.scrollSlotPrefab", "UI_ScrollPlayerSlot" },
         { "ActionEventController.actionTextPrefab", "ActionTextUGUI" },
         { "ActionEventController.targetScorePrefab", "ActionTextUGUI" },
@@ -137,6 +137,7 @@ public static class Scene
     {
         foreach (string c in comps.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
         {
+            if (c[0] == '#') { go.tag = c.Substring(1); continue; }
             Type t = TypeOf(c);
             if (t == null) { Console.Error.WriteLine("Player: no component type " + c + " for " + go.name); continue; }
             if (go.GetComponent(t) == null) go.AddComponent(t);
@@ -210,14 +211,15 @@ public static class Scene
         string name = f.Name.TrimStart('_');
         FieldParts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string extra);
         GameObject target = null;
-        if (name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)) target = Prefabs.Template(name, extra);
+        bool ui = owner.transform is RectTransform || t == typeof(RectTransform) || t.Namespace == "UnityEngine.UI" || t.Name.EndsWith("UGUI");
+        if (name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)) target = Prefabs.Template("Prefabs/" + name, extra, ui);
         else
         {
             Transform found = Find(owner.transform, name);
             target = found != null ? found.gameObject : Named.Where(p => string.Equals(p.Key, name, StringComparison.OrdinalIgnoreCase)).Select(p => p.Value).FirstOrDefault();
             if (target == null)
             {
-                target = New(name, owner.transform, owner.transform is RectTransform);
+                target = New(name, owner.transform, ui);
                 if (extra != null) Add(target, extra);
                 if (name.IndexOf("button", StringComparison.OrdinalIgnoreCase) >= 0 || t == typeof(UnityEngine.UI.Button))
                 {

@@ -11,21 +11,7 @@ public class AccountController : MonoBehaviour
         get
         {
             if (!_instance)
-            {
-                AccountController[] objs = FindObjectsOfType(typeof(AccountController)) as AccountController[];
-                if (objs.Length > 0)
-                    _instance = objs[0];
-            }
-            if (_instance == null)
-            {
-                GameObject gd = GameObject.Find("__GameData");
-                if (gd == null)
-                {
-                    gd = new GameObject();
-                    gd.name = "__GameData";
-                }
-                _instance = gd.AddComponent<AccountController>();
-            }
+                _instance = DB.GameDataComponent<AccountController>();
             return _instance;
         }
     }
