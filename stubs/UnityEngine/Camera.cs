@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f;
+        const float fieldOfView = 60f, nearClipPlane = 0.3f;
         public RenderTexture targetTexture;
         public void Render() { }
 

@@ -33,6 +33,5 @@ namespace UnityEngine
             get => on;
             set { if (on == value) return; on = value; if (this is MonoBehaviour mb) EngineLoop.Sync(mb); }
         }
-        public bool isActiveAndEnabled => on && go != null && go.activeInHierarchy;
     }
 }

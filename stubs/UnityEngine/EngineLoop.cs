@@ -237,7 +237,7 @@ namespace UnityEngine
             return got;
         }
 
-        // Coroutines: run to the first yield at once; resumed after Update (null, WaitForSeconds, WaitUntil), at the end of
+        // Coroutines: run to the first yield at once; resumed after Update (null, WaitForSeconds), at the end of
         // the frame (WaitForEndOfFrame), or when the coroutine they wait on ends.
         internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e, string method)
         {
@@ -286,7 +286,7 @@ namespace UnityEngine
                 bool ready = co.wait is WaitForEndOfFrame
                     ? endOfFrame && co.pass < passId
                     : !endOfFrame && co.frame < Time.frameCount
-                      && (co.wait is WaitForSeconds ? Time.time >= co.until : !(co.wait is WaitUntil u) || u.p());
+                      && (!(co.wait is WaitForSeconds) || Time.time >= co.until);
                 if (ready) Advance(co);
             }
             routines.RemoveAll(c => c.done);

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float s; public WaitForSeconds(float seconds) { s = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitUntil : YieldInstruction { internal readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -35,8 +34,6 @@ namespace UnityEngine
             return EngineLoop.StartRoutine(this, (IEnumerator)m.Invoke(this, EngineLoop.Args(m, value)), methodName);
         }
         public void StopCoroutine(string methodName) => Stop(c => c.method == methodName);
-        public void StopCoroutine(IEnumerator routine) => Stop(c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Stop(c => c == routine);
         public void StopAllCoroutines() => Stop(c => true);
         void Stop(Predicate<Coroutine> which)
         {

@@ -29,26 +29,24 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f, drag;
-        public bool useGravity = true, isKinematic;
+        public bool isKinematic;
         Vector3 accel, spin;
         Vector3? moveTo;
         Quaternion? turnTo;
 
+        // Mass and inertia are 1, as for a body Unity has not been told otherwise.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            if (mode == ForceMode.Force) accel += force / mass;
-            else if (mode == ForceMode.Acceleration) accel += force;
-            else velocity += mode == ForceMode.Impulse ? force / mass : force;
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) accel += force;
+            else velocity += force;
         }
         public void AddRelativeForce(float x, float y, float z, ForceMode mode) => AddForce(transform.rotation * new Vector3(x, y, z), mode);
-        // Torque spins the body about its axis (inertia taken as the mass).
         public void AddRelativeTorque(float x, float y, float z, ForceMode mode)
         {
             if (isKinematic) return;
             var t = transform.rotation * new Vector3(x, y, z);
-            spin += mode == ForceMode.Force ? t / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? t * Time.fixedDeltaTime : mode == ForceMode.Impulse ? t / mass : t;
+            spin += mode == ForceMode.Force || mode == ForceMode.Acceleration ? t * Time.fixedDeltaTime : t;
         }
         public void MovePosition(Vector3 position) => moveTo = position;
         public void MoveRotation(Quaternion rot) => turnTo = rot;
@@ -60,8 +58,7 @@ namespace UnityEngine
             if (isKinematic) { accel = spin = Vector3.zero; return; }
             if (spin.sqrMagnitude > 1e-10f) transform.rotation = Quaternion.AngleAxis(spin.magnitude * Mathf.Rad2Deg * dt, spin) * transform.rotation;
             spin *= Mathf.Clamp01(1f - 0.05f * dt);
-            velocity += (accel + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-            velocity *= Mathf.Clamp01(1f - drag * dt);
+            velocity += (accel + Physics.gravity) * dt;
             accel = Vector3.zero;
             transform.position += velocity * dt;
         }
@@ -87,9 +84,9 @@ namespace UnityEngine
             var s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
             return new Shape { box = true, a = transform.TransformPoint(center), half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), rot = transform.rotation };
         }
-        internal Shape Capsule(Vector3 center, float radius, float height, int direction)
+        internal Shape Capsule(Vector3 center, float radius, float height)
         {
-            var axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
+            var axis = Vector3.up;
             var ls = transform.lossyScale;
             float scale = Math.Max(Math.Abs(ls.x), Math.Max(Math.Abs(ls.y), Math.Abs(ls.z))), h = Math.Max(0f, height / 2f - radius);
             return new Shape { a = transform.TransformPoint(center - axis * h), b = transform.TransformPoint(center + axis * h), r = radius * scale };
@@ -105,14 +102,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f;
-        internal override Shape GetShape() => Capsule(center, radius, 0f, 1);
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        internal override Shape GetShape() => Capsule(center, radius, height, direction);
+        internal override Shape GetShape() => Capsule(center, radius, 0f);
     }
 
     // Moves freely; stands on the highest solid collider below it.
@@ -121,7 +111,7 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f, height = 2f;
         public bool isGrounded { get; private set; }
-        internal override Shape GetShape() => Capsule(center, radius, height, 1);
+        internal override Shape GetShape() => Capsule(center, radius, height);
 
         public CollisionFlags Move(Vector3 motion)
         {
@@ -142,7 +132,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        internal const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 

@@ -9,8 +9,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedTime { get; internal set; }
+        internal static float fixedTime;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)

@@ -1,0 +1,23 @@
+// Shared by the tests: one scene at a time (the engine is static), each test on a fresh data folder.
+using System;
+using System.IO;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+    // Starts the Player's scene on an empty data folder, as a first start on a new device.
+    public static Host Fresh(float settle = 3f)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-").FullName);
+        return Host.Start(settle);
+    }
+
+    // Runs typed commands one after the other and returns what the last printed.
+    public static string Run(this Host host, params string[] lines)
+    {
+        string last = "";
+        foreach (string line in lines) last = host.Command(line);
+        return last;
+    }
+}
