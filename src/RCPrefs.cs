@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -8,6 +10,7 @@ using UnityEngine;
 public static class RCPrefs
 {
 	private const string Secret = "gt2_rcprefs_v1";
+	private static Dictionary<string, string> defaults;
 
 	public static int GetEncryptedInt(string key, int defaultValue = 0)
 	{
@@ -80,11 +83,28 @@ public static class RCPrefs
 		PlayerPrefs.SetString(HashKey(key), Convert.ToBase64String(Crypt(key, Encoding.UTF8.GetBytes(value))));
 	}
 
+	// The remote-config values shipped with the game (StreamingAssets/RCPrefs.txt, key=value lines), for a key not set locally.
+	private static string Default(string key)
+	{
+		if (defaults == null)
+		{
+			defaults = new Dictionary<string, string>();
+			foreach (string line in File.ReadAllLines(Application.streamingAssetsPath + "/RCPrefs.txt"))
+			{
+				int eq = line.IndexOf('=');
+				if (eq > 0)
+					defaults[line.Substring(0, eq)] = line.Substring(eq + 1);
+			}
+		}
+		string value;
+		return defaults.TryGetValue(key, out value) ? value : null;
+	}
+
 	private static string Read(string key)
 	{
 		string hashed = HashKey(key);
 		if (!PlayerPrefs.HasKey(hashed))
-			return null;
+			return Default(key);
 		try
 		{
 			return Encoding.UTF8.GetString(Crypt(key, Convert.FromBase64String(PlayerPrefs.GetString(hashed))));

@@ -581,7 +581,8 @@ INSERT INTO CharacterMessages (nMessageID,nType,nCharacter,nCondition,sText,sFun
 (8,1,3,-1,'THE SCOUTS WERE NOT IMPRESSED.','',0,''),
 (9,2,3,0,'I have free agents who can help. Want to see them?','FreeAgency',0,'FREE AGENTS'),
 (10,1,2,-1,'SO CLOSE, COACH.','',0,''),
-(11,2,2,0,'A better quarterback wins that final. You know where to find me.','FreeAgency',0,'FREE AGENTS');
+(11,2,2,0,'A better quarterback wins that final. You know where to find me.','FreeAgency',0,'FREE AGENTS'),
+(12,2,1,0,'Your receivers need more speed. Send one to training.','TrainSpecific',6,'TRAIN');
 CREATE TABLE GameTips (nGameTipID INTEGER PRIMARY KEY,sGameTip TEXT);
 INSERT INTO GameTips (nGameTipID,sGameTip) VALUES
 (1,'Lead your receivers with the pass.'),

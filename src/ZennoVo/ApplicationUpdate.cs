@@ -131,6 +131,10 @@ public class ApplicationUpdate : MonoBehaviour
     public void UpdateApp_1_0_6()
     {
         Debug.Log("------------------Application Updating to 1_0_6-------------------------");
+        string DBString = DB.GetGlobalSettingString("sSoftwareVersion");
+        if (DBString == "1_0_0" || DBString == "1_0_1" || DBString == "1_0_2" || DBString == "1_0_3" || DBString == "1_0_4")
+            UpdateApp_1_0_5();
+        StartCoroutine("DelayUpdate_1_0_6");
     }
     public SQLiteDB GetPersistentDB(bool attachBundleDB)
     {

@@ -64,15 +64,19 @@ public class Host
     {
         GameObject go = GameObject.Find(target);
         if (go == null) return "no active object " + target;
-        if (arg == null) go.SendMessage(method);
-        else
+        object v = null;
+        if (arg != null)
         {
             Type t = go.GetComponents<MonoBehaviour>().Where(c => c != null)
                 .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 .Where(x => x.Name == method && x.GetParameters().Length == 1).Select(x => x.GetParameters()[0].ParameterType)
                 .OrderBy(x => x == typeof(string) ? 0 : 1).FirstOrDefault(x => x == typeof(string) || x.IsEnum || x.IsPrimitive) ?? typeof(string);
-            go.SendMessage(method, t.IsEnum ? Enum.Parse(t, arg, true) : t == typeof(string) ? arg : Convert.ChangeType(arg, t, Inv));
+            v = t.IsEnum ? Enum.Parse(t, arg, true) : t == typeof(string) ? arg : Convert.ChangeType(arg, t, Inv);
         }
+        // delivered within a frame, as the event system calls a button's listeners (a level load waits for the frame's end)
+        Action deliver = null;
+        deliver = () => { EngineLoop.OnFrame -= deliver; if (v == null) go.SendMessage(method); else go.SendMessage(method, v); };
+        EngineLoop.OnFrame += deliver;
         EngineLoop.Step();
         return "";
     }
@@ -104,6 +108,9 @@ public class Host
         sb.Append("mode: ").Append(mode != null ? mode.CurrentGameMode.ToString() : "-");
         sb.Append("  scene: ").Append(scene != null ? scene.CurrentState.ToString() : "-");
         sb.Append("  play: ").Append(play != null ? play.CurrentState.ToString() : "-").AppendLine();
+        Func<string, object> tut = f => scene?.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(scene);
+        if (tut("_currentTutorialState") != null)
+            sb.AppendFormat("tutorial: {0}  attempts: {1}  successes: {2}\n", tut("_currentTutorialState"), tut("_tutorialAttempts"), tut("_tutorialSuccesses"));
         var account = Object.FindObjectOfType<AccountController>();
         sb.Append("cash: ").Append(account != null ? account.Cash.ToString(Inv) : "-");
         var energy = Object.FindObjectOfType<EnergyController>();
@@ -138,7 +145,31 @@ public class Host
             if (cam != null) { Vector3 s = cam.WorldToScreenPoint(p.transform.position); sb.AppendFormat(Inv, " screen ({0:0},{1:0})", s.x, s.y); }
             sb.AppendLine();
         }
+        if (mode != null && mode.CurrentGameMode == GT_GameModeController.GameModes.MiniGame1) MiniGame(sb, cam, score, ball);
         return sb.ToString().TrimEnd();
+    }
+
+    // The mini game: the level, balls left, tier so far, pass stats, and the targets with their screen points.
+    static void MiniGame(StringBuilder sb, Camera cam, ScoreKeeper_Base score, GameBallController_Base ball)
+    {
+        var levels = Object.FindObjectOfType<LevelController_Base>();
+        var stats = Object.FindObjectOfType<MG_StatsTracker>();
+        if (levels == null || score == null || stats == null) return;
+        LevelSettings_Base l = levels.GetLevel(SceneScript_Base.Instance.MiniGameLevel);
+        if (l == null) return;
+        sb.AppendFormat(Inv, "level {0} \"{1}\" {2}, {3} {4}, tiers {5}/{6}/{7}  balls left: {8}  tier: {9}  bonus: {10}\n", SceneScript_Base.Instance.MiniGameLevel,
+            l.levelName, l.gameType, l.gameLimiter, l.GetLimiterVal(), l.Tier1Score, l.Tier2Score, l.Tier3Score, ball != null ? ball.BallsRemaining : 0, score.FinalScoreTierLevel(), score.TimeBonus);
+        sb.AppendFormat(Inv, "passes: {0}  hits: {1}  streak: {2}  longest: {3:0.0}  average: {4:0.0}\n", stats.PassesThrown, stats.TargetsHit, stats.LongestStreak, stats.LongestCompletion(), stats.AverageCompletion());
+        foreach (TargetGroupManager_Base t in Object.FindObjectsOfType<TargetGroupManager_Base>().OrderBy(t => t.name))
+        {
+            sb.Append("target ").Append(t.name).Append(t.IsLive ? " live" : " down").Append(" at ").Append(V(t.transform.position));
+            if (cam != null)
+            {
+                Vector3 s = cam.WorldToScreenPoint(t.transform.position), g = cam.WorldToScreenPoint(Vector3.Scale(t.transform.position, new Vector3(1f, 0f, 1f)));
+                sb.AppendFormat(Inv, " screen ({0:0},{1:0}) ground ({2:0},{3:0})", s.x, s.y, g.x, g.y);
+            }
+            sb.AppendLine();
+        }
     }
 
     static string V(Vector3 v) { return string.Format(Inv, "({0:0.0},{1:0.0},{2:0.0})", v.x, v.y, v.z); }
@@ -155,7 +186,7 @@ public class Host
                 foreach (Behaviour b in c.GetComponentsInChildren<Behaviour>())
                 {
                     PropertyInfo p = b.enabled ? b.GetType().GetProperty("text", typeof(string)) : null;
-                    string s = p != null ? p.GetValue(b) as string : null;
+                    string s = p != null ? p.GetValue(b) as string : b.enabled ? b.GetType().GetField("text")?.GetValue(b) as string : null;
                     if (!string.IsNullOrEmpty(s)) sb.Append(" | ").Append(b.name).Append(": \"").Append(s.Replace("\n", " ")).Append('"');
                 }
                 sb.AppendLine();

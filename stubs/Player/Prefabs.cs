@@ -12,11 +12,11 @@ public static class Prefabs
     static readonly string[][] Modes =
     {
         new[] { "StandardGame", "SceneScript_StandardGame",
-            "GameplayController_StandardGame Clocks ScoreKeeper_StandardGame DownAndDistanceController_StandardGame GameBallController_Base" },
+            "GameplayController_StandardGame BoostController Clocks DownAndDistanceController_StandardGame ScoreKeeper_StandardGame GameBallController_Base ReactionController" },
         new[] { "Tutorial", "SceneScript_Tutorial2",
-            "GameplayController_Tutorial Clocks_Tutorial Scorekeeper_Tutorial DownAndDistanceController_Tutorial GameBallController_Tutorial" },
+            "GameplayController_Tutorial BoostController Clocks_Tutorial Scorekeeper_Tutorial DownAndDistanceController_Tutorial GameBallController_Tutorial ReactionController" },
         new[] { "MiniGame1", "SceneScript_MiniGame1",
-            "GameplayController_MiniGame1 Clocks_MiniGame1 ScoreKeeper_MiniGame1 DownAndDistanceController_MiniGame1 GameBallController_MiniGame TargetController_Base PlayerLoader_MiniGame1 GameRules_Base LevelController_Base MG_StatsTracker" },
+            "GameplayController_MiniGame1 Clocks_MiniGame1 ScoreKeeper_MiniGame1 DownAndDistanceController_MiniGame1 GameBallController_MiniGame TargetController_Base GameRules_Base LevelController_Base MG_StatsTracker ReactionController" },
     };
 
     // Other Resources paths the code loads: ones whose components matter, and art the code loads untyped.
@@ -29,7 +29,7 @@ public static class Prefabs
     // Pool prefabs: "pool/name: components" (#Tag), parts as "pool/name/child: components".
     static readonly string[] PoolParts =
     {
-        "FootballSpawnPool/Football_Standard: #Football Football Rigidbody SphereCollider Pursuers",
+        "FootballSpawnPool/Football_Standard: #Football Football Rigidbody MeshCollider Pursuers",
         "FootballSpawnPool/Football_Standard/FootballZTransform/FootballMesh: MeshRenderer",
         "FootballSpawnPool/Football_Standard/passTrail: TrailRenderer", "FootballSpawnPool/Football_Standard/bulletTrail: TrailRenderer",
         "FootballSpawnPool/Football_MiniGameRoot: #Football Football Rigidbody SphereCollider Pursuers",
@@ -37,7 +37,7 @@ public static class Prefabs
         "FootballSpawnPool/Football_MiniGameRoot/passTrail: TrailRenderer", "FootballSpawnPool/Football_MiniGameRoot/bulletTrail: TrailRenderer",
         "FootballSpawnPool/Player_Football: MeshRenderer",
         "UISpawnPool/LinePrefab: Image", "UISpawnPool/ArrowheadPrefab: Image", "UISpawnPool/PlayerCirclePrefab: Image",
-        "ActionSpawnPool/TargetScoreActionPrefab: ActionTextUGUI", "ActionSpawnPool/FieldActionPrefab: ActionTextUGUI",
+        "ActionSpawnPool/TargetScoreActionPrefab: ActionTextUGUI Canvas CanvasScaler", "ActionSpawnPool/FieldActionPrefab: ActionTextUGUI Canvas CanvasScaler",
         "ObjectRendererSpawnPool/UIObjectRenderer: UIObjectRenderer", "ObjectRendererSpawnPool/UIObjectRenderer/renderCamera: Camera",
     };
 
@@ -56,6 +56,8 @@ public static class Prefabs
             teams.transform.SetParent(gp.transform, false);
             Scene.Add(teams, m[0] == "MiniGame1" ? "Team_Offense" : "Team_Offense Team_Defense");
             Scene.Wire(gp, 1);
+            gp.GetComponent<DownAndDistanceController>().LineOfScrimmageGroup = null; // scene objects, found by name
+            gp.GetComponent<ReactionController>().reactionCameraRig = null;
             if (m == Modes[0]) _first = gp;
             Template("__SceneScriptController_" + m[0], m[1]);
         }
@@ -70,7 +72,7 @@ public static class Prefabs
             string[] lc = l.Split(new[] { ':' }, 2), p = lc[0].Split(new[] { '/' }, 3);
             if (!made.TryGetValue(p[1], out GameObject go))
             {
-                made[p[1]] = go = new GameObject(p[1]);
+                made[p[1]] = go = p[0] == "UISpawnPool" ? new GameObject(p[1], typeof(RectTransform)) : new GameObject(p[1]);
                 Resources.Register("Pools/" + p[0] + "/" + p[1], go);
                 Pooled.Add(new KeyValuePair<string, GameObject>(p[0], go));
             }
@@ -78,7 +80,33 @@ public static class Prefabs
             else Scene.Add(go, lc[1]);
         }
         foreach (GameObject go in made.Values) Scene.Wire(go, 1);
-        foreach (string body in BodyTypes()) Pooled.Add(new KeyValuePair<string, GameObject>("PlayerSpawnPool", Player(body)));
+        foreach (string body in Bundled("SELECT sPrefabName FROM BodyTypes ORDER BY nBodyTypeID"))
+            Pooled.Add(new KeyValuePair<string, GameObject>("PlayerSpawnPool", Player(body)));
+        // The uniforms menu's thumbnails: a sprite a uniform, named by its file name, in its pack's folder.
+        foreach (string t in Bundled("SELECT 'Uniforms/UniformThumbnails/UniformPack_' || nPackID || '/' || sUniformFileName FROM Uniforms"))
+            Resources.Register(t, new Sprite { name = Path.GetFileName(t) });
+        ((GameObject)Resources.Load("__GamePlayControllers_MiniGame1")).GetComponentInChildren<Team_Offense>(true).QB_Prefab =
+            ((GameObject)Resources.Load("Pools/PlayerSpawnPool/QB_Normal")).GetComponent<FP_Controller_Base>();
+        Target("Targets/Target_Standard", TargetRigNode.TargetTypes.Target, "Target_Base");
+        Target("Targets/Target_Bucket", TargetRigNode.TargetTypes.Target, "Target_Bucket").GetComponent<BoxCollider>().isTrigger = true;
+        Target("Bonuss/Bonus_Balls", TargetRigNode.TargetTypes.BonusBalls, "Target_Bonus").GetComponent<Scoreable>().BonusValue = 2;
+        // The tutorial's offence is set in its prefab's inspector: a quarterback and a receiver of the player pool.
+        Team_Offense tut = ((GameObject)Resources.Load("__GamePlayControllers_Tutorial")).GetComponentInChildren<Team_Offense>(true);
+        tut.loadTeamFromInspector = true;
+        tut.QB_Prefab = ((GameObject)Resources.Load("Pools/PlayerSpawnPool/QB_Normal")).GetComponent<FP_Controller_Base>();
+        tut.X_Receiver_Prefab = ((GameObject)Resources.Load("Pools/PlayerSpawnPool/WR_Medium")).GetComponent<FP_Controller_Base>();
+    }
+
+    // A mini-game target (GameSettings_Base path; "Bonuss" as the code spells it): the group root and one node the ball hits.
+    static GameObject Target(string path, TargetRigNode.TargetTypes type, string node)
+    {
+        GameObject root = Template(GameSettings_Base.miniGamePrefabResourcePath + path, "TargetGroupManager_Base");
+        root.GetComponent<TargetGroupManager_Base>().targetType = type;
+        GameObject n = Scene.MakeIn(root, "Node: BoxCollider Rigidbody Reparo_Base Scoreable MeshRenderer " + node);
+        n.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+        n.GetComponent<Rigidbody>().isKinematic = true;
+        n.GetComponent<Scoreable>().TargetType = type;
+        return n;
     }
 
     // A prefab asset at a Resources path, with the given components and its references wired.
@@ -96,8 +124,8 @@ public static class Prefabs
         foreach (var p in Pooled) Scene.Named[p.Key].GetComponent<SpawnPool>().prefabs[p.Value.name] = p.Value.transform;
     }
 
-    // The body types of the bundled database: one player prefab each.
-    static IEnumerable<string> BodyTypes()
+    // The first column of a query on the bundled database.
+    static IEnumerable<string> Bundled(string query)
     {
         using (var c = new SqliteConnection("Data Source=:memory:"))
         {
@@ -105,7 +133,7 @@ public static class Prefabs
             var cmd = c.CreateCommand();
             cmd.CommandText = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "GameDB.sql"));
             cmd.ExecuteNonQuery();
-            cmd.CommandText = "SELECT sPrefabName FROM BodyTypes ORDER BY nBodyTypeID";
+            cmd.CommandText = query;
             var names = new List<string>();
             using (var r = cmd.ExecuteReader()) while (r.Read()) names.Add(r.GetString(0));
             return names;
@@ -121,7 +149,7 @@ public static class Prefabs
         Resources.Register("Pools/PlayerSpawnPool/" + body, go);
         go.tag = pos == "QB" || pos == "WR" ? "OffensivePlayer" : "DefensivePlayer";
         Scene.Add(go, "CharacterController FP_Controller_" + pos + " FP_Motor FP_AvatarController FP_PlayerAttributes FP_Appearance FP_Routes FP_Target Pursuers");
-        Scene.MakeIn(go, "Rotator/Model: Animator SkinnedMeshRenderer");
+        Scene.MakeIn(go, "Rotator/Model: Animator SkinnedMeshRenderer FP_UniqueAppearance");
         Scene.MakeIn(go, "Rotator/Model/Visor: MeshRenderer");
         Scene.MakeIn(go, "Rotator/Model/Root: FP_RootBoneLocator");
         Scene.MakeIn(go, "Rotator/Model/Root/R_Hand/R_Hand_Locator");
@@ -130,6 +158,7 @@ public static class Prefabs
         Scene.MakeIn(go, "CatchIndicator: MeshRenderer");
         GameObject c = Scene.MakeIn(go, "Rotator/CatchCollider: SphereCollider FP_CatchCollider");
         c.GetComponent<SphereCollider>().isTrigger = true;
+        c.GetComponent<SphereCollider>().radius = 0.75f; // arms' reach around the body
         c.layer = LayerMask.NameToLayer("CatchCollider");
         Scene.MakeIn(go, "SpeedParticles: TrailRenderer");
         Scene.Wire(go, 1);

@@ -17,23 +17,23 @@ public static class Scene
         "__GameData: DB ApplicationUpdate Career AccountController EventController UpgradesController NotificationsController SMSController IAPListener AndroidScreenOrientation",
         "__MenuControllers: PanelController2 PanelController EnergyController MenuScriptsController",
         "AudioController: AudioController FP_ManageListeners FP_AudioEvents",
-        "__GameplayControllers: DifficultyController CatchDecider BoostController ReactionController ActionEventController StatsTracker GamePrizes GT_EveryplayController",
+        "__GameplayControllers: DifficultyController CatchDecider ActionEventController StatsTracker GamePrizes GT_EveryplayController",
         "__Input: InputController",
         "PlayerSpawnPool: SpawnPool", "FootballSpawnPool: SpawnPool", "UISpawnPool: SpawnPool", "ActionSpawnPool: SpawnPool", "ObjectRendererSpawnPool: SpawnPool", "TutorialPlayerSpawnPool: SpawnPool",
-        "Cameras/GamePlayCamera: Camera SmoothBlend AudioListener",
-        "Cameras/MainMenuCamera: Camera",
-        "Cameras/UI2 Screen Camera: Camera",
-        "Cameras/IntroCamera!: Camera Animation",
+        "MainMenuGroup: MainMenuGroupController",
+        "Cameras/GamePlayCamera: #MainCamera Camera SmoothBlend AudioListener",
+        "Cameras/MainMenuCamera: @0,3,-8 Camera",
+        "Cameras/UI2 Screen Camera: Camera AudioListener",
+        "Cameras/IntroCamera!: @0,4,0 Camera Animation",
         "Cameras/FinishGameCameras!/FinishGameCamera: Camera",
         "Cameras/ScoreboardCameras: ScoreBoardCameraController",
-        "Cameras/ReactionCameraRig!: ReactionCamera",
-        "FieldElements: EndzoneController",
-        "MainMenuGroup: MainMenuGroupController",
-        "Intro-Root/Intro-Fireworks!", "Intro-Root/Intro-PlayerPositions/IntroPositionsOffense", "Intro-Root/Intro-PlayerPositions/IntroPositionsDefense",
-        "FinishGame-Root/FinishGame-Fireworks!", "FinishGame-Root/FinishGame-PlayerPositions/FinishGamePositionsOffense",
+        "Cameras/ReactionCameraRig: ReactionCamera",
+        "FieldElements: EndzoneController", "FieldElements/Field: BoxCollider",
+        "Intro-Root: @0,0,15", "Intro-Root/Intro-Fireworks!", "Intro-Root/Intro-PlayerPositions/IntroPositionsOffense", "Intro-Root/Intro-PlayerPositions/IntroPositionsDefense",
+        "FinishGame-Root: @0,0,15", "FinishGame-Root/FinishGame-Fireworks!", "FinishGame-Root/FinishGame-PlayerPositions/FinishGamePositionsOffense",
         "ModeVisibility/StandardGameGroups!",
         "ZoneController: ZoneController", "ZoneController/ZonePositioner",
-        "LineOfScrimmageObjects",
+        "LineOfScrimmageObjects/passorigina", "__InstancesRoot",
         "EventSystem: EventSystem",
         "UI Root/UICamera/Anchor",
         "__SceneLaunch: GameplaySceneLaunch",
@@ -44,14 +44,14 @@ public static class Scene
     static readonly string[] Panels2 =
     {
         "MainMenu", "TopMenuBar: UIMenuController_TopMenuBar2", "TeamManager: UIMenuController_TeamManager2",
-        "FreeAgency: UIMenuController_FreeAgency2", "Playbook: UIMenuController_Plays2", "Uniforms: UIMenuController_Uniforms",
+        "FreeAgency: UIMenuController_FreeAgency2 UI_PlayerRenderer", "Playbook: UIMenuController_Plays2", "Uniforms: UIMenuController_Uniforms UI_PlayerRenderer",
         "GameModes: UIMenuController_GameModes2", "GameLoading: UIMenuController_GameLoading2", "GameOver: UIMenuController_GameOver2",
         "GameSummary: UIMenuController_GameSummary2", "Characters: UIMenuController_Characters2", "BonusPrize: UIMenuController_CollectBonus",
-        "Settings: UIMenuController_Settings2", "Info: UIMenuController_Info", "Share: UIMenuController_Share",
+        "Settings: UIMenuController_Settings2",
         "OnScreenText: UIMenuController_OnScreenText", "PAT: UIMenuController_PAT", "PlayerFieldLabels: UIMenuController_PlayerFieldLabels UI_NamePlateController",
         "TutorialMenu: UIMenuController_TutorialMenu", "TutorialInstructions: TutorialInstructions", "HUD: UIMenuController_HUD2 StandardGameHUD",
         "ProStore: UIMenuController_ProStore2", "Confirm: DialogueBox_Confirmation2", "Pause: DialogueBox_Pause2", "Customize: UIMenuController_Customize",
-        "Notifications", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
+        "Notifications: UIMenuController_Notifications2", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
         "FinishGameCredits", "Debug: Panel_Debug", "MiniGame1_LevelSelect: Panel_LevelSelect", "MiniGame1_Instructions: Panel_Instructions",
         "MiniGame1_HUD", "MiniGame1_GameOver: Panel_MiniGame1_GameOver", "MiniGame1_GameSummary: Panel_GameSummary_MG1",
     };
@@ -60,14 +60,32 @@ public static class Scene
     static readonly string[] PanelParts =
     {
         "UI2/Panel-TopMenuBar/Cash: AccountDisplay2", "UI2/Panel-TopMenuBar/Energy: UI_Energy2", "UI2/Panel-TopMenuBar/Energy/Meter: Slider",
-        "UI2/Panel-TurboMeter/Layout/TurboSlider: Slider", "UI2/TestPanelButton!: UIMenuConttoller_TestUI",
+        "UI2/Panel-TurboMeter/Layout/TurboSlider: Slider", "UI2/Panel-TeamManager/teamEditPanelRoot!: TeamEditSlot",
+        "UI2/Panel-TeamManager/swapPlayerController!: UI_SwapPlayerController", "UI2/Panel-Uniforms/thumbGrid/Thumb*8: UI_UniformThumbnail",
+        "UI2/Panel-Playbook/playPanelRoot/Play*12/priceGroup/priceText: TextMeshProUGUI", "UI2/TestPanelButton!: UIMenuConttoller_TestUI",
+        "UI2/Panel-Settings/vibrateSlot/Vibrate: Toggle", "UI2/Panel-Settings/shadowsSlot/Shadows: Toggle",
+        "UI2/Panel-Settings/recordReplaysSlot/Replays: Toggle TextMeshProUGUI", "UI2/Panel-Settings/replayFaceCamSlot/FaceCam: Toggle TextMeshProUGUI",
+        "UI2/Panel-Settings/musicSlot/Music: Slider", "UI2/Panel-Settings/soundFXSlot/SoundFX: Slider", "UI2/Panel-Settings/qualitySlot/Quality: Slider",
+        "UI2/Panel-Settings/restorePurchasesSlot/Restore: Button", "UI2/Panel-Settings/resetAchievementsSlot/Reset: Button",
+        "UI2/Panel-Settings/bracketResetSlot/BracketReset: Button", "UI2/Panel-Settings/emailSupportSlot/Email: Button", "UI2/Panel-Settings/creditsSlot/Credits: Button",
+        "UI2/Panel-TeamManager/sharePanel!: UIMenuController_Share", "UI2/Panel-TeamManager/sharePanel/zDepthAnimator: Animation",
+        "UI2/Panel-Store: ShopManager", "UI2/Panel-Store/gt2_starter_cash: IAPItem", "UI2/Panel-Store/gt2_pro_cash: IAPItem", "UI2/Panel-Store/gt2_all_pro_cash: IAPItem",
+        "UI2/Panel-Store/gt2_platinum_cash: IAPItem", "UI2/Panel-Store/gt2_unlimited_energy: IAPItem", "UI2/Panel-Store/gt2_playbook_all: IAPItem",
+        "UI2/Panel-Store/gt2_uniform_pack_all: IAPItem", "UI2/Panel-Recharge/gt2_unlimited_energy: IAPItem UI_AutoIAP",
+        "UI2/Panel-TutorialInstructions: CanvasGroup", "UI2/Panel-TutorialInstructions/tryButton: Button CanvasGroup",
+        "UI2/Panel-TutorialInstructions/fingerRoot", "UI2/Panel-TutorialInstructions/arrowsRoot",
+        "UI2/Panel-GameModes/tourneyController: UIMenuController_Tourney2", "UI2/Panel-GameModes/tourneyController/Slot*7: UI_TourneySlot2",
+        "UI2/Panel-BonusPrize/prizeText/amountLabel: TextMeshProUGUI",
+        "UI2/Panel-Playbook/playPanelRoot/Play*12: PlayPreview2 Button", "UI2/Panel-HUD/ISOButton/Label: Text",
+        "UI2/Panel-OnScreenText/upperTextGroup: Animator", "UI2/Panel-OnScreenText/upperTextGroup/upperText: TextMeshProUGUI", "UI2/Panel-OnScreenText/timeOutGroup: Animator", "UI2/Panel-OnScreenText/endGameGroup: Animator",
+        "UI2/Panel-OnScreenText/actionTextRoot/ActionText0!: ActionTextUGUI CanvasGroup", "UI2/Panel-OnScreenText/actionTextRoot/ActionText1!: ActionTextUGUI CanvasGroup",
     };
 
     // NGUI panels of the old PanelController under "UI Root/UICamera/Anchor".
     static readonly string[] PanelsOld =
     {
-        "TutorialInstructions: UITutorialInstructions", "Characters: UIMenuController_Characters2", "ActionText", "Playbook", "PauseButton", "SelectPlayer",
-        "QuickCharge", "Cash", "Pause", "FreeAgency", "TeamManager", "Info", "CurrencyManager", "Confirmation", "InteractivityBlocker", "HUD",
+        "TutorialInstructions: UITutorialInstructions", "Characters: UIMenuController_Characters2 Panel_Base", "ActionText", "Playbook", "PauseButton", "SelectPlayer",
+        "QuickCharge", "Cash", "Pause", "FreeAgency", "TeamManager", "Info: UIMenuController_Info", "CurrencyManager", "Confirmation", "InteractivityBlocker", "HUD",
         "TurboMeter", "GameSummary", "Balance", "ActivePlayerScroller", "BenchPlayerScroller", "Customize", "CareerStats",
     };
 
@@ -77,6 +95,8 @@ public static class Scene
         { "ReactionCamera.reactionCamera", "Camera SmoothLookAt" },
         { "UIMenuController_TeamManager2.playerSlotPrefab", "UITeamPlayerSlot2 UI_PlayerRenderer" },
         { "UIMenuController_FreeAgency2.scrollSlotPrefab", "UI_ScrollPlayerSlot" },
+        { "UIMenuController_TeamManager2.playerSlotsRoot", "DOTweenAnimation" },
+        { "UI_SwapPlayerController.scrollSlotPrefab", "UI_ScrollPlayerSlot" },
         { "ActionEventController.actionTextPrefab", "ActionTextUGUI" },
         { "ActionEventController.targetScorePrefab", "ActionTextUGUI" },
     };
@@ -93,16 +113,30 @@ public static class Scene
         foreach (string line in Main) Make(line);
         foreach (string p in Panels2) Make("UI2/Panel-" + p.Replace(":", "!:") + (p.Contains(':') ? "" : "!"), true);
         foreach (string p in PanelParts) Make(p, true);
+        foreach (SIS.IAPItem i in Named["UI2"].GetComponentsInChildren<SIS.IAPItem>(true)) i.productId = i.name;
         foreach (string p in PanelsOld) Make("UI Root/UICamera/Anchor/Panel-" + p.Replace(":", "!: UIPanel") + (p.Contains(':') ? "" : "!: UIPanel"));
-        Add(Named["UI2"], "Canvas");
+        if (sceneName == "MV_Gameplay_Demo3") // the demo scene's test tools
+            foreach (string p in new[] { ": UIPanel PlayerLoadAndSwap HeyZapTests", "/OffenseLevel: UILabel", "/DefenseLevel: UILabel", "/HeightLabel: UILabel" })
+                Make("UI Root/UICamera/Anchor/Panel-Demo" + p);
+        Add(Named["UI2"], "Canvas CanvasScaler");
+        Child(Named["fingerRoot"], 12); Child(Named["arrowsRoot"], 2);
         Child(Named["IntroPositionsOffense"], 4); Child(Named["IntroPositionsDefense"], 4); Child(Named["FinishGamePositionsOffense"], 4);
         Zones(Named["ZonePositioner"].transform);
+        Ground(Named["Field"]);
+        Named["passorigina"].transform.localPosition = new Vector3(0f, 2f, -2.5f); // the QB's throwing hand, 3.5 behind the line
         Prefabs.FillPools();
         foreach (GameObject r in Named.Values.Where(g => g.transform.parent == null).ToList()) Wire(r, 0);
     }
 
     // Creates the objects of a path line (reusing ones made before) and adds the named components to the last.
-    public static GameObject Make(string line, bool ui = false) { return MakeIn(null, line, ui); }
+    public static GameObject Make(string line, bool ui = false)
+    {
+        int star = line.IndexOf('*');
+        if (star < 0) return MakeIn(null, line, ui);
+        int end = line.IndexOfAny(new[] { '/', ':' }, star), n = int.Parse(line.Substring(star + 1, end - star - 1));
+        for (int i = 0; i < n; i++) MakeIn(null, line.Substring(0, star) + i + line.Substring(end), ui);
+        return null;
+    }
 
     // The same under a given object (a prefab's parts, not named in the scene).
     public static GameObject MakeIn(GameObject under, string line, bool ui = false)
@@ -138,6 +172,13 @@ public static class Scene
         foreach (string c in comps.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
         {
             if (c[0] == '#') { go.tag = c.Substring(1); continue; }
+            if (c[0] == '@' || c[0] == '^')
+            {
+                float[] v = c.Substring(1).Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                if (c[0] == '@') go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                else go.transform.localRotation = Quaternion.Euler(v[0], v[1], v[2]);
+                continue;
+            }
             Type t = TypeOf(c);
             if (t == null) { Console.Error.WriteLine("Player: no component type " + c + " for " + go.name); continue; }
             if (go.GetComponent(t) == null) go.AddComponent(t);
@@ -160,6 +201,15 @@ public static class Scene
     static void Child(GameObject parent, int n)
     {
         for (int i = 0; i < n; i++) New(parent.name + i, parent.transform, false).transform.localPosition = new Vector3(-6f + 4f * i, 0f, 0f);
+    }
+
+    // The turf: a box whose top is the field plane (y 0), on the layer taps are cast against (13).
+    static void Ground(GameObject field)
+    {
+        field.layer = 13;
+        var box = field.GetComponent<BoxCollider>();
+        box.size = new Vector3(80f, 1f, 160f);
+        box.center = new Vector3(0f, -0.5f, 0f);
     }
 
     // Nine defensive zones: a trigger region (scaled box) and a player alignment point each.
@@ -193,7 +243,7 @@ public static class Scene
         for (Type t = mb.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(mb) != null) continue;
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(mb) != null) continue;
                 object v = Placeholder(mb, f, depth);
                 if (v != null) f.SetValue(mb, v);
             }
@@ -205,7 +255,7 @@ public static class Scene
         if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
         if (typeof(IList).IsAssignableFrom(t) && t.IsGenericType) return Activator.CreateInstance(t);
         if (!typeof(Object).IsAssignableFrom(t))
-            return t.IsClass && t != typeof(string) && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
+            return t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute)) && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
         bool go = t == typeof(GameObject);
         if (!go && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || typeof(FP_Controller_Base).IsAssignableFrom(t) || depth > 2)) return null;
         string name = f.Name.TrimStart('_');
@@ -219,8 +269,12 @@ public static class Scene
             target = found != null ? found.gameObject : Named.Where(p => string.Equals(p.Key, name, StringComparison.OrdinalIgnoreCase)).Select(p => p.Value).FirstOrDefault();
             if (target == null)
             {
-                target = New(name, owner.transform, ui);
+                // a widget sits in its own group, as laid out in the editor (code toggles label.transform.parent)
+                Transform holder = go || typeof(Transform).IsAssignableFrom(t) ? owner.transform : New(name + "Group", owner.transform, ui).transform;
+                target = New(name, holder, ui);
                 if (extra != null) Add(target, extra);
+                if (go && (name.EndsWith("Label") || name.EndsWith("Text"))) Add(target, "TextMeshProUGUI");
+                if (go && name.EndsWith("Group")) Add(New(name.Substring(0, name.Length - 5), target.transform, ui), "TextMeshProUGUI");
                 if (name.IndexOf("button", StringComparison.OrdinalIgnoreCase) >= 0 || t == typeof(UnityEngine.UI.Button))
                 {
                     Add(target, "Button");

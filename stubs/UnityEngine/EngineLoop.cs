@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old scene is torn down as at quit (OnDisable, OnDestroy), so nothing stays subscribed to static events.
+            foreach (var g in objects.ToArray()) if (g.transform._parent == null && !g.isAsset) DestroyNow(g);
             foreach (var g in objects)
             {
                 g.destroyed = true;
@@ -63,6 +65,7 @@ namespace UnityEngine
                 Resume(false);
                 OnFrame?.Invoke();
                 Each("LateUpdate");
+                Each("OnGUI");
                 Resume(true);
                 foreach (var d in doomed.ToArray())
                     if (d.Value <= Time.time) { doomed.Remove(d); DestroyNow(d.Key); }
@@ -262,6 +265,7 @@ namespace UnityEngine
             if (co.done) return;
             if (!more) { Finish(co); return; }
             var y = co.wait = co.routine.Current;
+            routines.Remove(co); routines.Add(co); // resumed in the order they yielded, as in Unity
             co.frame = Time.frameCount;
             co.pass = passId;
             if (y is WaitForSeconds w) co.until = Time.time + w.s;

@@ -70,7 +70,8 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
-        public static bool Button(Rect r, string text) => false;
+        // Pressed when the mouse button comes up inside it this frame (GUI space: y down from the top).
+        public static bool Button(Rect r, string text) => Input.GetMouseButtonUp(0) && r.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         public static void Label(Rect r, string text, GUIStyle style) { }
         public static void Box(Rect r, string text, GUIStyle style) { }
     }

@@ -94,7 +94,7 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        public string text { get; set; } = "";
     }
 
     public class Image : MaskableGraphic

@@ -34,6 +34,8 @@ namespace SIS
         public IAPType type;
         public bool purchased { get; private set; }
         public void Purchased(bool state) { purchased = state; }
+        // The item's buy button (and UI_AutoIAP's "Purchase" message).
+        public void Purchase() { IAPManager.PurchaseConsumableProduct(productId); }
     }
 
     public class ShopManager : MonoBehaviour

@@ -15,6 +15,8 @@ public class SQLiteDB
     {
         conn = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString());
         conn.Open();
+        // The plug-in's SQLite took "double-quoted" text as a string literal where no column has that name.
+        SQLitePCL.raw.sqlite3_db_config(conn.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 1, out int _);
     }
 
     // An encrypted (or new) file is opened with the key; a plain one is encrypted with it in place.

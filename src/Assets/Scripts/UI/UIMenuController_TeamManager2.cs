@@ -457,6 +457,7 @@ public class UIMenuController_TeamManager2 : MonoBehaviour {
 			teamEditPanelRoot.gameObject.SetActive(false);
 		}else{
 			teamEditPanelRoot.gameObject.SetActive(true);
+			teamEditPanelRoot.GetComponentInChildren<TeamEditSlot>().PopulateTeamSlot(Career.Instance.CareerID, Career.Instance.CareerTeamID, Career.Instance.CareerLevel);
 		}
 		UpdateEditButtonUI();
 	}
@@ -469,10 +470,16 @@ public class UIMenuController_TeamManager2 : MonoBehaviour {
 
 	public void UpdateTeamNameFromTeamEdit(string tName){
 		teamName.text = tName;
+		new GT_Team(Career.Instance.CareerTeamID).TeamName = tName;
 	}
 
 	public void CareerSwitched(){
 		EnterActiveRosterMode(false);
+	}
+
+	void TeamEditSlotSelected(int careerID){
+		Career.Instance.CareerID = careerID;
+		CareerSwitched();
 	}
 
 	#endregion
@@ -567,6 +574,14 @@ public class UIMenuController_TeamManager2 : MonoBehaviour {
 
 
 
+
+	void AddToActiveSlotPressed(int playerID){
+		ScrollPlayerSelected(playerID);
+	}
+
+	void PlayerSwapped(){
+		RetrieveActiveRoster();
+	}
 
 	public void PlayerSwapCancelled(){
 		CloseAndResetSwapPanel();

@@ -11,7 +11,7 @@ public class UI_SwapPlayerController : MonoBehaviour
 
 	List<GameObject> _slots = new List<GameObject>();
 
-	// slot 0 is the quarterback's: bench QBs; slots 1-3 are receivers': the other active receivers and the bench receivers
+	// slot 0 is the quarterback's: bench QBs; slots 1-3 are receivers': the bench receivers, then the other active receivers
 	public void SetActivePlayerInfo(int playerID, int slotIndex)
 	{
 		foreach(GameObject slot in _slots)
@@ -27,9 +27,9 @@ public class UI_SwapPlayerController : MonoBehaviour
 		}
 		else
 		{
+			candidates.AddRange(PlayerFileManagement.GetTeamBenchReceiverIDs());
 			candidates.AddRange(PlayerFileManagement.GetTeamPlayerIDs(true, false, true));
 			candidates.Remove(playerID);
-			candidates.AddRange(PlayerFileManagement.GetTeamBenchReceiverIDs());
 		}
 
 		foreach(int candidateID in candidates)

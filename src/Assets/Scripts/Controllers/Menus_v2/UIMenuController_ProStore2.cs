@@ -11,6 +11,7 @@ public class UIMenuController_ProStore2 : UIMenuController_Base
 	public TextMeshProUGUI upgradeNameLabel;
 	public TextMeshProUGUI upgradeDescriptionLabel;
 	public TextMeshProUGUI costLabel;
+	public TextMeshProUGUI attributesLabel;
 	public Button buyButton;
 
 	int _playerID;
@@ -45,6 +46,8 @@ public class UIMenuController_ProStore2 : UIMenuController_Base
 		if(attr != null)
 		{
 			playerNameLabel.text = (attr._firstName + " " + attr._lastName).ToUpper();
+			attributesLabel.text = string.Format("SPD {0:0}  ACC {1:0}  AGI {2:0}  STR {3:0}  JMP {4:0}  AWR {5:0}  CTH {6:0}  THR {7:0}",
+				attr._speed, attr._acceleration, attr._agility, attr._strength, attr._jump, attr._awareness, attr._catch, attr._throwPower);
 			foreach(UpgradesController.UI_Upgrade upgrade in PlayerFileManagement.GetCurrentUpgrades(attr))
 			{
 				if(upgrade.nClass == _upgradeClass && !upgrade.bComplete)

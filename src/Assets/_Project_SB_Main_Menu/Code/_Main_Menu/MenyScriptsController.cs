@@ -276,7 +276,9 @@ public class MenuScriptsController : MessengerEnabledBehavior
 	{}
 	
 	public void GoToFreeAgency()
-	{}
+	{
+		PanelController2.Instance.FetchPanelByName("TeamManager").HideAndShowBottom("FreeAgency");
+	}
 	
 	public void MainMenu()
 	{}

@@ -103,7 +103,8 @@ public class FP_PlayerAttributes : MonoBehaviour
 		MediumTone,
 		LightTone
 	}
-	public enum PlayerStatus {None, Active, Bench, FreeAgent, NewFreeAgent}
+	// nStatus as saved: a signed player joins the team on the bench (2) until AutoMoveFromBenchToActive fills a role; free agents 3 and 4
+	public enum PlayerStatus {None, Active = 2, FreeAgent, NewFreeAgent}
 
 	public FP_Appearance Appearance
 	{
