@@ -152,7 +152,7 @@ INSERT INTO Names (nNameRank,sFirstName,sLastName,sTeamName) VALUES
 INSERT INTO Names (nNameRank,sFirstName,sLastName,sTeamName)
 WITH RECURSIVE r(n) AS (SELECT 41 UNION ALL SELECT n + 1 FROM r WHERE n < 999)
 SELECT n,(SELECT sFirstName FROM Names WHERE nNameRank = n * 7 % 40 + 1),(SELECT sLastName FROM Names WHERE nNameRank = n * 13 % 40 + 1),
-(SELECT sTeamName FROM Names WHERE nNameRank = n % 40 + 1) FROM r;
+CASE WHEN n < 80 THEN 'North ' ELSE 'South ' END || (SELECT sTeamName FROM Names WHERE nNameRank = n % 40 + 1) FROM r;
 CREATE TABLE Uniforms (nUniformID INTEGER PRIMARY KEY,nColorID INTEGER DEFAULT 0,sUniformName TEXT,nStatus INTEGER DEFAULT 0,
 nHelmetID INTEGER DEFAULT 0,nIsLight INTEGER DEFAULT 0,nPackID INTEGER DEFAULT 0,sNumberColor TEXT,sNameColor TEXT,
 sBaseUpperColor TEXT,sBaseLowerColor TEXT,sTrimUpperColor TEXT,sTrimLowerColor TEXT,sHelmetBaseColor TEXT,sHelmetTrimColor TEXT,

@@ -81,7 +81,7 @@ public class Host
         return "";
     }
 
-    // One finger: Began at `from`, Moved frames along the way, Ended at `to` (a tap when seconds is 0).
+    // One finger: Began at `from`, Moved (Stationary where it stays) frames along the way, Ended at `to` (a tap when seconds is 0).
     static void Touches(Vector2 from, Vector2 to, float seconds)
     {
         int moves = Mathf.Max(0, Mathf.RoundToInt(seconds / EngineLoop.FrameTime) - 1);
@@ -89,7 +89,7 @@ public class Host
         for (int i = 0; i <= moves + 1; i++)
         {
             Vector2 p = i == 0 ? from : i > moves ? to : Vector2.Lerp(from, to, (float)i / (moves + 1));
-            TouchPhase ph = i == 0 ? TouchPhase.Began : i > moves ? TouchPhase.Ended : TouchPhase.Moved;
+            TouchPhase ph = i == 0 ? TouchPhase.Began : i > moves ? TouchPhase.Ended : p == last ? TouchPhase.Stationary : TouchPhase.Moved;
             Input.FeedTouches(new[] { new Touch { fingerId = 0, position = p, deltaPosition = p - last, deltaTime = EngineLoop.FrameTime, phase = ph, tapCount = 1 } });
             Input.FeedMouse(p, ph != TouchPhase.Ended);
             last = p;

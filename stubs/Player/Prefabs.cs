@@ -90,11 +90,14 @@ public static class Prefabs
         Target("Targets/Target_Standard", TargetRigNode.TargetTypes.Target, "Target_Base");
         Target("Targets/Target_Bucket", TargetRigNode.TargetTypes.Target, "Target_Bucket").GetComponent<BoxCollider>().isTrigger = true;
         Target("Bonuss/Bonus_Balls", TargetRigNode.TargetTypes.BonusBalls, "Target_Bonus").GetComponent<Scoreable>().BonusValue = 2;
-        // The tutorial's offence is set in its prefab's inspector: a quarterback and a receiver of the player pool.
+        // The tutorial's offence is set in its prefab's inspector: a quarterback and a receiver of the player pool, whose
+        // prefabs keep their position in their serialized attributes (a loaded player's attributes replace them).
         Team_Offense tut = ((GameObject)Resources.Load("__GamePlayControllers_Tutorial")).GetComponentInChildren<Team_Offense>(true);
         tut.loadTeamFromInspector = true;
         tut.QB_Prefab = ((GameObject)Resources.Load("Pools/PlayerSpawnPool/QB_Normal")).GetComponent<FP_Controller_Base>();
         tut.X_Receiver_Prefab = ((GameObject)Resources.Load("Pools/PlayerSpawnPool/WR_Medium")).GetComponent<FP_Controller_Base>();
+        tut.QB_Prefab.GetComponent<FP_PlayerAttributes>()._attributes._position = (int)FP_PlayerAttributes.Positions.QB;
+        tut.X_Receiver_Prefab.GetComponent<FP_PlayerAttributes>()._attributes._position = (int)FP_PlayerAttributes.Positions.Receiver1;
     }
 
     // A mini-game target (GameSettings_Base path; "Bonuss" as the code spells it): the group root and one node the ball hits.

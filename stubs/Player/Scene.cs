@@ -52,7 +52,7 @@ public static class Scene
         "TutorialMenu: UIMenuController_TutorialMenu", "TutorialInstructions: TutorialInstructions", "HUD: UIMenuController_HUD2 StandardGameHUD",
         "ProStore: UIMenuController_ProStore2", "Confirm: DialogueBox_Confirmation2", "Pause: DialogueBox_Pause2", "Customize: UIMenuController_Customize",
         "Notifications: UIMenuController_Notifications2", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
-        "FinishGameCredits", "Debug: Panel_Debug", "MiniGame1_LevelSelect: Panel_LevelSelect", "MiniGame1_Instructions: Panel_Instructions",
+        "FinishGameCredits", "Debug: Panel_Debug", "MiniGame1_LevelSelect: Panel_LevelSelect UIRectAnimator", "MiniGame1_Instructions: Panel_Instructions",
         "MiniGame1_HUD", "MiniGame1_GameOver: Panel_MiniGame1_GameOver", "MiniGame1_GameSummary: Panel_GameSummary_MG1",
     };
 
@@ -76,7 +76,7 @@ public static class Scene
         "UI2/Panel-TutorialInstructions/fingerRoot", "UI2/Panel-TutorialInstructions/arrowsRoot",
         "UI2/Panel-GameModes/tourneyController: UIMenuController_Tourney2", "UI2/Panel-GameModes/tourneyController/Slot*7: UI_TourneySlot2",
         "UI2/Panel-BonusPrize/prizeText/amountLabel: TextMeshProUGUI",
-        "UI2/Panel-Playbook/playPanelRoot/Play*12: PlayPreview2 Button", "UI2/Panel-HUD/ISOButton/Label: Text",
+        "UI2/Panel-Playbook/playPanelRoot/Play*12: PlayPreview2 Button", "UI2/Panel-HUD/ISOButton/Label: Text", "UI2/Panel-HUD/timeOutButton: UITimeOutButton2 Animator Button",
         "UI2/Panel-OnScreenText/upperTextGroup: Animator", "UI2/Panel-OnScreenText/upperTextGroup/upperText: TextMeshProUGUI", "UI2/Panel-OnScreenText/timeOutGroup: Animator", "UI2/Panel-OnScreenText/endGameGroup: Animator",
         "UI2/Panel-OnScreenText/actionTextRoot/ActionText0!: ActionTextUGUI CanvasGroup", "UI2/Panel-OnScreenText/actionTextRoot/ActionText1!: ActionTextUGUI CanvasGroup",
     };
@@ -128,7 +128,7 @@ public static class Scene
         foreach (GameObject r in Named.Values.Where(g => g.transform.parent == null).ToList()) Wire(r, 0);
     }
 
-    // Creates the objects of a path line (reusing ones made before) and adds the named components to the last.
+    // Creates the objects of a path line (reusing ones made before; "Name*N" makes Name0..Name{N-1}) and adds the named components to the last.
     public static GameObject Make(string line, bool ui = false)
     {
         int star = line.IndexOf('*');

@@ -56,8 +56,9 @@ public class UIMenuController_GameSummary2 : MonoBehaviour
 		}
 		else if(!testPanelMode && SceneScript_Base.Instance.CurrentState == SceneScript_Base.SceneStates.GameSummary)
 		{
-			// the scene script waits in GameSummary until the player moves on
+			// the scene script waits in GameSummary until the player moves on; back to the team, as after a quit
 			SceneScript_Base.Instance.CurrentState = SceneScript_Base.SceneStates.Menus;
+			PanelController2.Instance.ShowPanel("TeamManager", false);
 		}
 	}
 }
