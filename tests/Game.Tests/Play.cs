@@ -13,6 +13,13 @@ static class Play
         return Host.Start(settle);
     }
 
+    // A first start that makes the career, then a restart on the same data (the career is known from the start).
+    public static Host Career()
+    {
+        Fresh().Run("send __MenuControllers NewCareer", "quit");
+        return Host.Start();
+    }
+
     // Runs typed commands one after the other and returns what the last printed.
     public static string Run(this Host host, params string[] lines)
     {
