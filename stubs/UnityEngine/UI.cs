@@ -59,7 +59,8 @@ namespace UnityEngine.EventSystems
             results.Clear();
             foreach (UI.Graphic g in FindObjectsOfType<UI.Graphic>())
             {
-                if (!g.raycastTarget || !g.enabled || !g.gameObject.activeInHierarchy || !g.BlocksRaycasts()) continue;
+                // As Unity's GraphicRaycaster: only graphics drawn by a Canvas take hits.
+                if (!g.raycastTarget || !g.enabled || !g.gameObject.activeInHierarchy || !g.BlocksRaycasts() || !g.GetComponentInParent<Canvas>()) continue;
                 RectTransform rt = g.rectTransform;
                 if (!rt) continue;
                 Rect r = rt.rect;
