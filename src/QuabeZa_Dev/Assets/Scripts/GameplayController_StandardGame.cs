@@ -289,7 +289,7 @@ public class GameplayController_StandardGame : GameplayController_Base
         if(!suddenDeathStarted && !gameEnded)
         {
             GoToSelectPlay = true;
-            if (CurrentState != GameplayStates.GameQuit)
+            if (CurrentState == GameplayStates.EndPlay)
             {
                 if (GoToSelectPlay)
                 {

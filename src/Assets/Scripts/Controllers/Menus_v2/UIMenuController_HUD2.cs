@@ -70,6 +70,7 @@ public class UIMenuController_HUD2 : MonoBehaviour
 
 	void UpdateDownAndDistance(int down, float distance)
 	{
-		downAndDistanceLabel.text = _downNames[Mathf.Clamp(down, 1, 4) - 1] + " & " + Mathf.CeilToInt(distance).ToString();
+		// the first-down line past the goal line is reported as distance -1: goal to go
+		downAndDistanceLabel.text = _downNames[Mathf.Clamp(down, 1, 4) - 1] + " & " + (distance < 0f ? "GOAL" : Mathf.CeilToInt(distance).ToString());
 	}
 }
