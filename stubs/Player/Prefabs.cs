@@ -12,7 +12,7 @@ public static class Prefabs
     static readonly string[][] Modes =
     {
         new[] { "StandardGame", "SceneScript_StandardGame",
-            "GameplayController_StandardGame BoostController Clocks DownAndDistanceController_StandardGame ScoreKeeper_StandardGame GameBallController_Base ReactionController" },
+            "GameplayController_StandardGame BoostController Clocks DownAndDistanceController_StandardGame ScoreKeeper_StandardGame GameBallController_Base ReactionController StatsTracker GamePrizes" },
         new[] { "Tutorial", "SceneScript_Tutorial2",
             "GameplayController_Tutorial BoostController Clocks_Tutorial Scorekeeper_Tutorial DownAndDistanceController_Tutorial GameBallController_Tutorial ReactionController" },
         new[] { "MiniGame1", "SceneScript_MiniGame1",
@@ -52,12 +52,11 @@ public static class Prefabs
         foreach (string[] m in Modes)
         {
             GameObject gp = Template("__GamePlayControllers_" + m[0], m[2]);
-            var teams = new GameObject("__TeamControllers");
-            teams.transform.SetParent(gp.transform, false);
-            Scene.Add(teams, m[0] == "MiniGame1" ? "Team_Offense" : "Team_Offense Team_Defense");
+            Scene.Add(gp, m[0] == "MiniGame1" ? "Team_Offense" : "Team_Offense Team_Defense"); // beside the controller, whose CleanUp message they take
             Scene.Wire(gp, 1);
             gp.GetComponent<DownAndDistanceController>().LineOfScrimmageGroup = null; // scene objects, found by name
             gp.GetComponent<ReactionController>().reactionCameraRig = null;
+            if (m[0] == "Tutorial") gp.GetComponent<Team_Defense>().enabled = false; // no defence in the drills (SceneScript_Tutorial2.LoadTeams)
             if (m == Modes[0]) _first = gp;
             Template("__SceneScriptController_" + m[0], m[1]);
         }
@@ -151,9 +150,11 @@ public static class Prefabs
         var go = new GameObject(body);
         Resources.Register("Pools/PlayerSpawnPool/" + body, go);
         go.tag = pos == "QB" || pos == "WR" ? "OffensivePlayer" : "DefensivePlayer";
-        Scene.Add(go, "CharacterController FP_Controller_" + pos + " FP_Motor FP_AvatarController FP_PlayerAttributes FP_Appearance FP_Routes FP_Target Pursuers");
-        Scene.MakeIn(go, "Rotator/Model: Animator SkinnedMeshRenderer FP_UniqueAppearance");
-        Scene.MakeIn(go, "Rotator/Model/Visor: MeshRenderer");
+        Scene.Add(go, "CharacterController FP_Controller_" + pos + " FP_Motor FP_AvatarController FP_PlayerAttributes FP_Appearance FP_Target Pursuers FP_PlayerShadow FP_CharacterCollider" + (pos == "WR" ? " FP_Routes" : "")); // routes: receivers only (QB and DB override PreSnap)
+        Scene.MakeIn(go, "Rotator/Model: Animator SkinnedMeshRenderer FP_UniqueAppearance FP_UniqueAppearanceGT2 AnimationEventHandler FP_PlayerHighlight")
+            .GetComponent<Renderer>().sharedMaterial = new Material { name = "PlayerSkin" };
+        Scene.MakeIn(go, "Rotator/Model/Number: MeshRenderer FP_JerseyNumber").GetComponent<Renderer>().sharedMaterial = new Material { name = "JerseyNumbers" };
+        Scene.MakeIn(go, "Rotator/Model/Visor: MeshRenderer VisorLocator");
         Scene.MakeIn(go, "Rotator/Model/Root: FP_RootBoneLocator");
         Scene.MakeIn(go, "Rotator/Model/Root/R_Hand/R_Hand_Locator");
         Scene.MakeIn(go, "Rotator/Model/Root/L_Hand/L_Hand_Locator");

@@ -16,26 +16,28 @@ public static class Scene
         "__Messenger: Messenger",
         "__GameData: DB ApplicationUpdate Career AccountController EventController UpgradesController NotificationsController SMSController IAPListener AndroidScreenOrientation",
         "__MenuControllers: PanelController2 PanelController EnergyController MenuScriptsController",
-        "AudioController: AudioController FP_ManageListeners FP_AudioEvents",
-        "__GameplayControllers: DifficultyController CatchDecider ActionEventController StatsTracker GamePrizes GT_EveryplayController",
+        "AudioController: AudioController FP_ManageListeners FP_AudioEvents", "AudioManager: #AudioManager AudioSource AudioManager AudioLibrary",
+        "__GameplayControllers: DifficultyController CatchDecider ActionEventController GT_EveryplayController",
         "__Input: InputController",
         "PlayerSpawnPool: SpawnPool", "FootballSpawnPool: SpawnPool", "UISpawnPool: SpawnPool", "ActionSpawnPool: SpawnPool", "ObjectRendererSpawnPool: SpawnPool", "TutorialPlayerSpawnPool: SpawnPool",
-        "MainMenuGroup: MainMenuGroupController",
+        "MainMenuGroup: MainMenuGroupController", "MainMenuGroup/MenuParticles: MainMenuParticles PerformanceTest", "__Preload: PreloadDestroy",
         "Cameras/GamePlayCamera: #MainCamera Camera SmoothBlend AudioListener",
         "Cameras/MainMenuCamera: @0,3,-8 Camera",
         "Cameras/UI2 Screen Camera: Camera AudioListener",
-        "Cameras/IntroCamera!: @0,4,0 Camera Animation",
+        "Cameras/IntroCamera!: @0,4,0 Camera Animation IntroCameraEvents",
         "Cameras/FinishGameCameras!/FinishGameCamera: Camera",
-        "Cameras/ScoreboardCameras: ScoreBoardCameraController",
+        "Cameras/ScoreboardCameras: ScoreBoardCameraController", "Cameras/ScoreboardCameras/IntroCam!: Camera CameraPathAnimator ScoreBoardPathCam camMode=Origin",
+        "Cameras/ScoreboardCameras/FieldCam!: Camera CameraPathAnimator ScoreBoardPathCam camMode=BallCarrier",
+        "Cameras/ScoreboardCameras/FinishCam!: Camera CameraPathAnimator ScoreBoardPathCam camMode=RandomPlayer",
         "Cameras/ReactionCameraRig: ReactionCamera",
-        "FieldElements: EndzoneController", "FieldElements/Field: BoxCollider",
-        "Intro-Root: @0,0,15", "Intro-Root/Intro-Fireworks!", "Intro-Root/Intro-PlayerPositions/IntroPositionsOffense", "Intro-Root/Intro-PlayerPositions/IntroPositionsDefense",
-        "FinishGame-Root: @0,0,15", "FinishGame-Root/FinishGame-Fireworks!", "FinishGame-Root/FinishGame-PlayerPositions/FinishGamePositionsOffense",
+        "FieldElements: EndzoneController", "FieldElements/Field: BoxCollider", "FieldElements/Lights/Light*4: ReflectorLightSource",
+        "Intro-Root: @0,0,15", "Intro-Root/Intro-Fireworks!: GameParticles PerformanceTest", "Intro-Root/Intro-PlayerPositions/IntroPositionsOffense", "Intro-Root/Intro-PlayerPositions/IntroPositionsDefense",
+        "FinishGame-Root: @0,0,15", "FinishGame-Root/FinishGame-Fireworks!: GameParticles PerformanceTest", "FinishGame-Root/FinishGame-PlayerPositions/FinishGamePositionsOffense",
         "ModeVisibility/StandardGameGroups!",
-        "ZoneController: ZoneController", "ZoneController/ZonePositioner",
+        "ModeVisibility/StandardGameGroups/ZoneController: ZoneController", "ModeVisibility/StandardGameGroups/ZoneController/ZonePositioner",
         "LineOfScrimmageObjects/passorigina", "__InstancesRoot",
         "EventSystem: EventSystem",
-        "UI Root/UICamera/Anchor",
+        "UI Root/UICamera/Anchor", "UI Root/UICamera: UICamera UI_Camera_InputFixer",
         "__SceneLaunch: GameplaySceneLaunch",
         "__GameModeController: GT_GameModeController",
     };
@@ -48,10 +50,10 @@ public static class Scene
         "GameModes: UIMenuController_GameModes2", "GameLoading: UIMenuController_GameLoading2", "GameOver: UIMenuController_GameOver2",
         "GameSummary: UIMenuController_GameSummary2", "Characters: UIMenuController_Characters2", "BonusPrize: UIMenuController_CollectBonus",
         "Settings: UIMenuController_Settings2",
-        "OnScreenText: UIMenuController_OnScreenText", "PAT: UIMenuController_PAT", "PlayerFieldLabels: UIMenuController_PlayerFieldLabels UI_NamePlateController",
+        "OnScreenText: UIMenuController_OnScreenText", "PAT: UIMenuController_PAT", "PlayerFieldLabels: UIMenuController_PlayerFieldLabels",
         "TutorialMenu: UIMenuController_TutorialMenu", "TutorialInstructions: TutorialInstructions", "HUD: UIMenuController_HUD2 StandardGameHUD",
         "ProStore: UIMenuController_ProStore2", "Confirm: DialogueBox_Confirmation2", "Pause: DialogueBox_Pause2", "Customize: UIMenuController_Customize",
-        "Notifications: UIMenuController_Notifications2", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
+        "Notifications: UIMenuController_Notifications2 UI_IAPMessageCloseNofify", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
         "FinishGameCredits", "Debug: Panel_Debug", "MiniGame1_LevelSelect: Panel_LevelSelect UIRectAnimator", "MiniGame1_Instructions: Panel_Instructions",
         "MiniGame1_HUD", "MiniGame1_GameOver: Panel_MiniGame1_GameOver", "MiniGame1_GameSummary: Panel_GameSummary_MG1",
     };
@@ -62,6 +64,8 @@ public static class Scene
         "UI2/Panel-TopMenuBar/Cash: AccountDisplay2", "UI2/Panel-TopMenuBar/Energy: UI_Energy2", "UI2/Panel-TopMenuBar/Energy/Meter: Slider",
         "UI2/Panel-TurboMeter/Layout/TurboSlider: Slider", "UI2/Panel-TeamManager/teamEditPanelRoot!: TeamEditSlot",
         "UI2/Panel-TeamManager/swapPlayerController!: UI_SwapPlayerController", "UI2/Panel-Uniforms/thumbGrid/Thumb*8: UI_UniformThumbnail",
+        "UI2/Panel-Uniforms/thumbGrid: GridLayoutGroup UIGridAdjustments numberOfRows=2 UILayoutMatchParentSize", "UI2/Joystick: GT_JoystickController",
+        "UI2/Panel-MainMenu/buttonGroup: Animator UIElementAnimatorControl startState=OnEnable",
         "UI2/Panel-Playbook/playPanelRoot/Play*12/priceGroup/priceText: TextMeshProUGUI", "UI2/TestPanelButton!: UIMenuConttoller_TestUI",
         "UI2/Panel-Settings/vibrateSlot/Vibrate: Toggle", "UI2/Panel-Settings/shadowsSlot/Shadows: Toggle",
         "UI2/Panel-Settings/recordReplaysSlot/Replays: Toggle TextMeshProUGUI", "UI2/Panel-Settings/replayFaceCamSlot/FaceCam: Toggle TextMeshProUGUI",
@@ -118,7 +122,9 @@ public static class Scene
         if (sceneName == "MV_Gameplay_Demo3") // the demo scene's test tools
             foreach (string p in new[] { ": UIPanel PlayerLoadAndSwap HeyZapTests", "/OffenseLevel: UILabel", "/DefenseLevel: UILabel", "/HeightLabel: UILabel" })
                 Make("UI Root/UICamera/Anchor/Panel-Demo" + p);
+        Held();
         Add(Named["UI2"], "Canvas CanvasScaler");
+        ((RectTransform)Named["UI2"].transform).sizeDelta = new Vector2(Screen.width, Screen.height); // a screen canvas's size
         Child(Named["fingerRoot"], 12); Child(Named["arrowsRoot"], 2);
         Child(Named["IntroPositionsOffense"], 4); Child(Named["IntroPositionsDefense"], 4); Child(Named["FinishGamePositionsOffense"], 4);
         Zones(Named["ZonePositioner"].transform);
@@ -126,6 +132,35 @@ public static class Scene
         Named["passorigina"].transform.localPosition = new Vector3(0f, 2f, -2.5f); // the QB's throwing hand, 3.5 behind the line
         Prefabs.FillPools();
         foreach (GameObject r in Named.Values.Where(g => g.transform.parent == null).ToList()) Wire(r, 0);
+    }
+
+    // What the scene's labels, cameras, audio and layout objects held: a field label and a name plate a player (the plates in
+    // the standard game's group, on from its start, as their controller's Start hides them), the scoreboard cameras by use,
+    // the background music, the SMS button on the old cash panel.
+    static void Held()
+    {
+        Make("ModeVisibility/StandardGameGroups/NamePlates: UI_NamePlateController", true);
+        foreach (string t in Enum.GetNames(typeof(UI_PlayerFieldLabel.PlayerTypes)))
+        {
+            Make("UI2/Panel-PlayerFieldLabels/" + t + "Label: UI_PlayerFieldLabel CanvasGroup playerType=" + t, true);
+            Make("ModeVisibility/StandardGameGroups/NamePlates/" + t + ": UI_NamePlateDisplay playerType=" + t, true)
+                .GetComponent<UI_NamePlateDisplay>().uiCamera = Named["GamePlayCamera"].GetComponent<Camera>();
+        }
+        Make("UI Root/UICamera/Anchor/Panel-Cash/SMSButton: SMSButtonScript");
+        var cams = Named["ScoreboardCameras"].GetComponent<ScoreBoardCameraController>();
+        cams.introCameras = new[] { Named["IntroCam"] };
+        cams.randomFieldCameras = cams.scoreCameras = new[] { Named["FieldCam"] };
+        cams.finishGmaeCameras = new[] { Named["FinishCam"] };
+        foreach (ScoreBoardPathCam c in cams.GetComponentsInChildren<ScoreBoardPathCam>(true))
+        {
+            c.cam = c.GetComponent<Camera>();
+            c.camPathAnimator = c.GetComponent<CameraPathAnimator>();
+        }
+        var music = Named["AudioManager"].GetComponent<AudioManager>();
+        music.audioLibrary = music.GetComponent<AudioLibrary>();
+        music.backgroundMusicClip = new[] { new AudioClip { name = "MenuMusic", length = 90f } };
+        music.crowdAmbience = new AudioClip { name = "CrowdAmbience", length = 60f };
+        Named["thumbGrid"].GetComponent<UILayoutMatchParentSize>().matchRect = (RectTransform)Named["Panel-Uniforms"].transform;
     }
 
     // Creates the objects of a path line (reusing ones made before; "Name*N" makes Name0..Name{N-1}) and adds the named components to the last.
@@ -172,6 +207,14 @@ public static class Scene
         foreach (string c in comps.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
         {
             if (c[0] == '#') { go.tag = c.Substring(1); continue; }
+            if (c.Contains('=')) // an inspector value: field=value on the component that has the field
+            {
+                string[] kv = c.Split('=');
+                MonoBehaviour mb = go.GetComponents<MonoBehaviour>().First(m => m.GetType().GetField(kv[0]) != null);
+                FieldInfo f = mb.GetType().GetField(kv[0]);
+                f.SetValue(mb, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                continue;
+            }
             if (c[0] == '@' || c[0] == '^')
             {
                 float[] v = c.Substring(1).Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();

@@ -142,6 +142,8 @@ public class SettingsTests
         Assert.True(game.enabled && !menu.enabled);
         h.Run("send AudioController SetAudioListener Menu");
         Assert.True(menu.enabled && !game.enabled);
+        // the scene's AudioManager stops its background music on a pause and starts it again a second after
+        Assert.Contains("HARDSTART NOW : Clip Name = MenuMusic True", Log(() => h.Run("pause", "resume", "wait 1.5")));
     }
 
     [Fact]

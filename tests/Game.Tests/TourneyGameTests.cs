@@ -182,7 +182,7 @@ public class TourneyGameTests
     [Fact]
     public void CatchDecisionDropsCatchesOrGivesTheBallToTheDefence()
     {
-        Host h = InGame(11);
+        Host h = InGame(12);
         try
         {
             Snap(h);
