@@ -10,6 +10,7 @@ static class Play
     public static Host Fresh(float settle = 3f)
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-").FullName);
+        UnityEngine.Random.InitState(2); // the same draws whatever ran before
         return Host.Start(settle);
     }
 
