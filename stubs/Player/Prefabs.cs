@@ -164,6 +164,7 @@ public static class Prefabs
         c.GetComponent<SphereCollider>().isTrigger = true;
         c.GetComponent<SphereCollider>().radius = 0.75f; // arms' reach around the body
         c.layer = LayerMask.NameToLayer("CatchCollider");
+        c.tag = go.tag; // a defender's OnTriggerStay sees a body's trigger, and tackles again only on the offence's tag
         Scene.MakeIn(go, "SpeedParticles: TrailRenderer");
         Scene.Wire(go, 1);
         return go;
