@@ -290,7 +290,7 @@ namespace UnityEngine
                 bool ready = co.wait is WaitForEndOfFrame
                     ? endOfFrame && co.pass < passId
                     : !endOfFrame && co.frame < Time.frameCount
-                      && (!(co.wait is WaitForSeconds) || Time.time >= co.until);
+                      && (!(co.wait is WaitForSeconds) || Time.time + 1e-5f >= co.until);
                 if (ready) Advance(co);
             }
             routines.RemoveAll(c => c.done);
