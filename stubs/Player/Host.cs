@@ -64,6 +64,8 @@ public class Host
     {
         GameObject go = GameObject.Find(target);
         if (go == null) return "no active object " + target;
+        string refused = Scene.Refuses(go, method);
+        if (refused != null) return refused;
         object v = null;
         if (arg != null)
         {

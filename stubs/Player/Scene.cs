@@ -105,6 +105,35 @@ public static class Scene
         { "ActionEventController.targetScorePrefab", "ActionTextUGUI" },
     };
 
+    // The buttons beside the methods they call ("Class.Method": button field): a button the game hides or makes
+    // non-interactable can't be pressed. Billing alone calls the purchase listener's handlers and what only they call (no button).
+    static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+    {
+        { "UIMenuController_Uniforms.EquipUniform", "equipButton" },
+        { "UIMenuController_ProStore2.BuyUpgrade", "buyButton" },
+        { "UIMenuController_ProStore2.Confirm", "buyButton" }, // the answer of the dialogue its buy button raised
+        { "IAPListener.*", null },
+        { "EnergyController.SetUnlimitedPurchase", null },
+    };
+
+    // Why `send` can't deliver `method` to `go` as a button's listener would, or null when it can.
+    public static string Refuses(GameObject go, string method)
+    {
+        foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+        {
+            Type t = c.GetType();
+            string field;
+            if (!Buttons.TryGetValue(t.Name + "." + method, out field)
+                && !(Buttons.TryGetValue(t.Name + ".*", out field) && t.GetMember(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length > 0)) continue;
+            if (field == null) return "refused: " + go.name + " " + method + " comes from billing only";
+            object b = t.GetField(field).GetValue(c);
+            GameObject button = b is Component ? ((Component)b).gameObject : b as GameObject;
+            if (button == null || !button.activeInHierarchy) return "refused: " + go.name + " " + method + " (its button is hidden)";
+            if (b is UnityEngine.UI.Selectable && !((UnityEngine.UI.Selectable)b).interactable) return "refused: " + go.name + " " + method + " (its button is disabled)";
+        }
+        return null;
+    }
+
     static Dictionary<string, Type> _types;
     public static readonly Dictionary<string, GameObject> Named = new Dictionary<string, GameObject>();
 

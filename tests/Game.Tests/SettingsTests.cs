@@ -93,6 +93,25 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ThePlayerRefusesPurchaseHandlersEditedPurchasesAndHiddenOrDisabledButtons()
+    {
+        Host h = Play.Career();
+        PlayerPrefs.SetInt("unibill.purchases.gt2_uniform_pack_all", 1); // a purchase written into the data folder
+        h.Run("quit");
+        h = Host.Start();
+        int uniform = new GT_Team(Career.Instance.CareerTeamID).Uniform;
+        Assert.StartsWith("refused", h.Command("send __GameData HandleSuccessfulPurchase gt2_platinum_cash"));
+        Assert.StartsWith("refused", h.Command("send __MenuControllers SetUnlimitedPurchase true"));
+        Assert.Equal(5000, Cash());
+        Assert.Contains("previewText: \"LOCKED\"", h.Run("send __GameData Uniforms", "wait 2", "send Panel-Uniforms NextPack", "send Thumb1 ThumbnailPressed", "wait 1", "show"));
+        Assert.StartsWith("refused", h.Command("send Panel-Uniforms EquipUniform"));
+        Assert.Equal(uniform, new GT_Team(Career.Instance.CareerTeamID).Uniform);
+        h.Run("send __GameData TrainSpecific 1", "send Panel-ProStore SelectUpgradeClass 6", "send Panel-ProStore BuyUpgrade", "send Panel-Confirm ConfirmPressed");
+        Assert.StartsWith("refused", h.Command("send Panel-ProStore Confirm"));
+        Assert.Equal(4600, Cash());
+    }
+
+    [Fact]
     public void APaidPurchaseGrantsWhatItBuys()
     {
         Host h = Play.Fresh();
