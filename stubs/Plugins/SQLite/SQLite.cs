@@ -88,11 +88,14 @@ public class SQLiteQuery
     }
 
     // The statement runs on the first Step; each Step moves to the next row, false when there is none.
+    // With no row, the column reads give NULL (0 / null), as SQLite's do.
     public bool Step()
     {
         if (reader == null) reader = cmd.ExecuteReader();
-        return reader.Read();
+        return row = reader.Read();
     }
+
+    bool row;
 
     public void Bind(int value) { cmd.Parameters.AddWithValue("@p" + (cmd.Parameters.Count + 1), value); }
 
@@ -100,6 +103,7 @@ public class SQLiteQuery
     {
         if (reader != null) reader.Dispose();
         reader = null;
+        row = false;
         cmd.Parameters.Clear();
     }
 
@@ -111,7 +115,7 @@ public class SQLiteQuery
 
     int Col(string name) { return reader.GetOrdinal(name); }
 
-    public bool IsNULL(string col) { return reader.IsDBNull(Col(col)); }
+    public bool IsNULL(string col) { return !row || reader.IsDBNull(Col(col)); }
     public int GetInteger(string col) { return IsNULL(col) ? 0 : (int)reader.GetInt64(Col(col)); }
     public double GetDouble(string col) { return IsNULL(col) ? 0.0 : reader.GetDouble(Col(col)); }
     public string GetString(string col) { return IsNULL(col) ? null : reader.GetString(Col(col)); }
