@@ -53,7 +53,7 @@ public static class Scene
         "OnScreenText: UIMenuController_OnScreenText", "PAT: UIMenuController_PAT", "PlayerFieldLabels: UIMenuController_PlayerFieldLabels",
         "TutorialMenu: UIMenuController_TutorialMenu", "TutorialInstructions: TutorialInstructions", "HUD: UIMenuController_HUD2 StandardGameHUD",
         "ProStore: UIMenuController_ProStore2", "Confirm: DialogueBox_Confirmation2", "Pause: DialogueBox_Pause2", "Customize: UIMenuController_Customize",
-        "Notifications: UIMenuController_Notifications2 UI_IAPMessageCloseNofify", "Guide", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
+        "Notifications: UIMenuController_Notifications2 UI_IAPMessageCloseNofify", "Guide: GT_Guide2", "IntroGraphics", "Blocker", "Skip: Skipper", "GameplaySkipper: Skipper", "SnapStart", "TurboMeter", "Store", "Recharge",
         "FinishGameCredits", "Debug: Panel_Debug", "MiniGame1_LevelSelect: Panel_LevelSelect UIRectAnimator", "MiniGame1_Instructions: Panel_Instructions",
         "MiniGame1_HUD", "MiniGame1_GameOver: Panel_MiniGame1_GameOver", "MiniGame1_GameSummary: Panel_GameSummary_MG1",
     };
@@ -61,7 +61,7 @@ public static class Scene
     // Objects inside panels that the code finds by path.
     static readonly string[] PanelParts =
     {
-        "UI2/Panel-TopMenuBar/Cash: AccountDisplay2", "UI2/Panel-TopMenuBar/Energy: UI_Energy2", "UI2/Panel-TopMenuBar/Energy/Meter: Slider",
+        "UI2/Panel-TopMenuBar/Cash: AccountDisplay2", "UI2/Panel-TopMenuBar/Energy: UI_Energy2 fillSpeed=1", "UI2/Panel-TopMenuBar/Energy/Meter: Slider",
         "UI2/Panel-TurboMeter/Layout/TurboSlider: Slider", "UI2/Panel-TeamManager/teamEditPanelRoot!: TeamEditSlot",
         "UI2/Panel-TeamManager/swapPlayerController!: UI_SwapPlayerController", "UI2/Panel-Uniforms/thumbGrid/Thumb*8: UI_UniformThumbnail",
         "UI2/Panel-Uniforms/thumbGrid: GridLayoutGroup UIGridAdjustments numberOfRows=2 UILayoutMatchParentSize", "UI2/Joystick: GT_JoystickController",
@@ -163,7 +163,7 @@ public static class Scene
         foreach (GameObject r in Named.Values.Where(g => g.transform.parent == null).ToList()) Wire(r, 0);
     }
 
-    // What the scene's labels, cameras, audio and layout objects held: a field label and a name plate a player (the plates in
+    // What the scene's labels, cameras, audio and layout objects held: the guide's hints, a field label and a name plate a player (the plates in
     // the standard game's group, on from its start, as their controller's Start hides them), the scoreboard cameras by use,
     // the background music, the SMS button on the old cash panel.
     static void Held()
@@ -175,6 +175,8 @@ public static class Scene
             Make("ModeVisibility/StandardGameGroups/NamePlates/" + t + ": UI_NamePlateDisplay playerType=" + t, true)
                 .GetComponent<UI_NamePlateDisplay>().uiCamera = Named["GamePlayCamera"].GetComponent<Camera>();
         }
+        Make("UI2/Panel-Guide/" + GT_Guide2.addReceiverStr + ": TextMeshProUGUI", true).GetComponent<TMPro.TextMeshProUGUI>().text = "ADD A RECEIVER";
+        Make("UI2/Panel-Guide/" + GT_Guide2.selectUniform_Step_01Str + ": TextMeshProUGUI", true).GetComponent<TMPro.TextMeshProUGUI>().text = "SELECT A UNIFORM";
         Make("UI Root/UICamera/Anchor/Panel-Cash/SMSButton: SMSButtonScript");
         var cams = Named["ScoreboardCameras"].GetComponent<ScoreBoardCameraController>();
         cams.introCameras = new[] { Named["IntroCam"] };

@@ -74,6 +74,7 @@ namespace UnityEngine
             while (pendingLevel != null) { var l = pendingLevel; pendingLevel = null; Load(l); }
         }
 
+        // As a script starts (after Awake), Unity sends it OnApplicationPause(false), then Start.
         static void RunStarts()
         {
             while (pendingStart.Count > 0)
@@ -81,7 +82,7 @@ namespace UnityEngine
                 var now = pendingStart.ToArray();
                 pendingStart.Clear();
                 foreach (var b in now)
-                    if (!b.destroyed && b.isOn && !b.started) { b.started = true; Call(b, "Start"); }
+                    if (!b.destroyed && b.isOn && !b.started) { b.started = true; Call(b, "OnApplicationPause", false); Call(b, "Start"); }
             }
         }
 

@@ -26,27 +26,33 @@ public class CareerSystemsTests
     public void TrainingUpgradeRaisesAttributesWhenItsTimeIsUp()
     {
         Host h = Play.Career();
-        string[] open = { "send __GameData TrainSpecific 1", "send Panel-ProStore SelectUpgradeClass 6" };
+        string[] open = { "send __GameData TrainSpecific 8", "send Panel-ProStore SelectUpgradeClass 6" };
         h.Run(open);
         h.Run("send Panel-ProStore BuyUpgrade", "send Panel-Confirm ConfirmPressed", "wait 10");
         Assert.Matches("costLabel: \"TRAINING [3-5]%\"", h.Command("show"));
         Assert.Contains("cash: 4600", h.Command("show"));
-        int player = Int("SELECT nPlayer AS n FROM Upgrades WHERE nTypeID = 16");
-        int speed = PlayerFileManagement.GetPlayerInt("nSpeed", player), gain = Math.Min(PlayerFileManagement.GetPlayerInt("nSpeedP", player) - speed, 3);
+        // a receiver in the same training: each row keeps its own player
+        h.Run("send __GameData TrainSpecific 6", "send Panel-ProStore SelectUpgradeClass 6", "send Panel-ProStore BuyUpgrade", "send Panel-Confirm ConfirmPressed", "wait 1");
+        int[] players = DB.GetIntegerListWithStringQuery("SELECT nPlayer AS n FROM Upgrades WHERE nTypeID = 16", "n").ToArray();
+        int[] speed = players.Select(p => PlayerFileManagement.GetPlayerInt("nSpeed", p)).ToArray();
+        int[] gain = players.Select((p, i) => Math.Min(PlayerFileManagement.GetPlayerInt("nSpeedP", p) - speed[i], 3)).ToArray();
 
-        // the app closed for 200 s: the saved row goes on from its time stamp (234 s in all)
+        // the app closed for 200 s: the saved rows go on from their time stamps (234 s in all)
         DB.UpdateQuery("UPDATE Upgrades SET sTimestamp = datetime('now', '-200 seconds')");
         h = Host.Start();
         h.Run(open);
-        Assert.Equal(speed, PlayerFileManagement.GetPlayerInt("nSpeed", player));
-        h.Run("wait 25");
-        Assert.Equal(speed + gain, PlayerFileManagement.GetPlayerInt("nSpeed", player));
-        Assert.Equal("16", PlayerFileManagement.GetPlayerString("sUpgrades", player));
+        Assert.Equal(speed[0], PlayerFileManagement.GetPlayerInt("nSpeed", players[0]));
+        h.Run("wait 40");
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(speed[i] + gain[i], PlayerFileManagement.GetPlayerInt("nSpeed", players[i]));
+            Assert.Equal("16", PlayerFileManagement.GetPlayerString("sUpgrades", players[i]));
+        }
         Assert.Equal(0, Count("SELECT nTypeID AS n FROM Upgrades"));
         Assert.Contains("UPGRADED LEVEL 1 SPEED TRAINING", PanelText("Notifications"));
-        string show = h.Command("show");
+        string show = h.Run(open.Concat(new[] { "show" }).ToArray());
         Assert.Contains("SPEED TRAINING LEVEL 2", show);
-        Assert.Contains("SPD " + (speed + gain), show);
+        Assert.Contains("SPD " + (speed[0] + gain[0]), show);
     }
 
     [Fact]
@@ -79,6 +85,7 @@ public class CareerSystemsTests
         Assert.Equal(1f, Energy(h));
         h.Run("send __MenuControllers ShowPanel GameLoading", "wait 1");
         Assert.Equal(0.8f, Energy(h), 3);
+        Assert.Equal(0.8f, Scene.Named["Meter"].GetComponent<UnityEngine.UI.Slider>().value, 3); // the top bar's meter follows
         h.Run("pause", "wait 120", "resume", "wait 2");
         Assert.InRange(Energy(h), 0.85f, 0.86f);
         h.Run("quit");
@@ -146,10 +153,12 @@ public class CareerSystemsTests
     {
         Host h = Play.Career();
         Messenger.ReportNotification("TEST NOTIFICATION");
+        Messenger.ReportNotification("SECOND NOTIFICATION");
         h.Run("wait 0.1");
-        Assert.Equal(1, Count("SELECT nNotificationID AS n FROM Notifications"));
+        Assert.Equal(2, Count("SELECT nNotificationID AS n FROM Notifications"));
         Assert.Contains("notificationLabel: \"TEST NOTIFICATION\"", h.Run("wait 2.5", "show"));
         Assert.Equal(0, Count("SELECT nNotificationID AS n FROM Notifications"));
+        Assert.Contains("notificationLabel: \"SECOND NOTIFICATION\"", h.Run("wait 3", "show")); // one after the other
         Assert.DoesNotContain("Panel-Notifications", h.Run("wait 4", "show"));
 
         h.Run("pause");
@@ -158,6 +167,10 @@ public class CareerSystemsTests
         Assert.All(ids, id => Assert.Contains(EtceteraAndroid.scheduledNotifications, n => n.id.ToString() == id));
         h.Run("resume");
         Assert.DoesNotContain(EtceteraAndroid.scheduledNotifications, n => ids.Contains(n.id.ToString()));
+        Assert.Equal("", PlayerPrefs.GetString("PendingNotificationIDs"));
+        h.Run("quit"); // scheduled at quit, cancelled by the next launch
+        Assert.Equal(18, PlayerPrefs.GetString("PendingNotificationIDs").Split(',').Length);
+        Host.Start();
         Assert.Equal("", PlayerPrefs.GetString("PendingNotificationIDs"));
     }
 }

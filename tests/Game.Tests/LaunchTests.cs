@@ -13,7 +13,9 @@ public class LaunchTests
         Assert.Contains("panel Panel-MainMenu", menu);
         Assert.Contains("panel Panel-TopMenuBar | balanceDisplayLabel2: \"5,000\"", menu);
 
+        Assert.Contains("panel Panel-FreeAgency | playerName: \"", host.Run("send Panel-MainMenu HideAndShowRight FreeAgency", "wait 2", "show"));
         string team = host.Run("send __MenuControllers ShowPanel TeamManager", "wait 2", "show");
+        Assert.Contains("panel Panel-Guide | Guide_AddReceiver: ", team);
         string quarterback = Regex.Match(team, "playerName: \"([^\"]+)\" \\| playerPosition: \"QB\"").Groups[1].Value;
         Assert.NotEqual("", quarterback);
 

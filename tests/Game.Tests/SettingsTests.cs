@@ -83,7 +83,7 @@ public class SettingsTests
             "send __MenuControllers ShowPanel Playbook", "wait 0.5", "send Panel-Playbook PurchasePlaybook",
             "send __MenuControllers ShowPanel Uniforms", "wait 0.5", "send Panel-Uniforms UnlockAllUniformPacks", "send Panel-Uniforms UnlockPackButtonPressed", "wait 1"));
         Assert.Equal(7, log.Split("[Billing] purchase of").Length - 1);
-        Assert.Equal(7, Count("Notifications WHERE sNotification LIKE 'Purchase failed%'"));
+        Assert.Contains("notificationLabel: \"Purchase failed", h.Run("wait 2", "show"));
         Assert.Equal(before, Energy(h));
         Assert.Equal(unlocked, Count("Playbook WHERE nPlayStatus = 2"));
         foreach (string id in new[] { "gt2_playbook_all", "gt2_uniform_pack_all", "gt2_uniform_pack_0", "gt2_unlimited_energy" })

@@ -115,7 +115,10 @@ public class TourneyGameTests
         Assert.Equal(8, game.Team1 == team ? game.Team1Score : game.Team2Score);
         GT_Game next = BracketGame(1, game.TourneyBracketSlot / 2 + 4);
         Assert.True(next.Team1 == team || next.Team2 == team);
-        show = h.Run("send Panel-GameSummary ContinuePressed", "wait 3", "send Panel-TeamManager GoPlayButtonPressed", "wait 2",
+        show = h.Run("send Panel-GameSummary ContinuePressed", "wait 3", "show"); // the coach's post-game comment on the team manager
+        Assert.Contains("panel Panel-TeamManager", show);
+        Assert.Matches("headerLabel: \"(GREAT WIN, COACH!|THAT'S HOW YOU RUN AN OFFENSE!)\"", show);
+        show = h.Run("send Panel-TeamManager GoPlayButtonPressed", "wait 2",
             "send Panel-GameModes ChangeBracket 1", "wait 1", "show");
         Assert.Contains("mode: Menu", show);
         Assert.Contains("tourneyLevelAndRound: \"Level 1/Round 2\"", show);

@@ -1,5 +1,8 @@
-// The guide's steps, kept as RCPrefs flags (0 = still to do): the first step left is shown in the "Guide" panel.
-public class GT_Guide2
+using UnityEngine;
+
+// The guide's steps, kept as RCPrefs flags (0 = still to do): the first step left is shown in the "Guide" panel,
+// whose component this is: it shows that step's hint (its child of that name) and hides the others.
+public class GT_Guide2 : MonoBehaviour
 {
 	public enum GuideModes
 	{
@@ -24,6 +27,12 @@ public class GT_Guide2
 			PanelController2.Instance.ShowGuidePanel(step);
 		else
 			PanelController2.Instance.HideGuidePanel();
+	}
+
+	void ShowGuideAction(string guideAction)
+	{
+		foreach (Transform hint in transform)
+			hint.gameObject.SetActive(hint.name == guideAction);
 	}
 
 	public static void ResetGuideActions()

@@ -56,9 +56,12 @@ public class UIMenuController_GameSummary2 : MonoBehaviour
 		}
 		else if(!testPanelMode && SceneScript_Base.Instance.CurrentState == SceneScript_Base.SceneStates.GameSummary)
 		{
-			// the scene script waits in GameSummary until the player moves on; back to the team, as after a quit
+			// the scene script waits in GameSummary until the player moves on; a post-game comment by the result, then the team
 			SceneScript_Base.Instance.CurrentState = SceneScript_Base.SceneStates.Menus;
-			PanelController2.Instance.ShowPanel("TeamManager", false);
+			if(ScoreKeeper_Base.Instance.CurrentScore > ScoreKeeper_Base.Instance.ScoreToBeat)
+				EventController.Instance.ShowRandomWin();
+			else
+				EventController.Instance.ShowRandomLoss();
 		}
 	}
 }

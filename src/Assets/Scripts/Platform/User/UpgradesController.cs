@@ -126,14 +126,17 @@ public class UpgradesController : MessengerEnabledBehavior {
 		string query = "SELECT * FROM Upgrades WHERE nCareerID=" + nCareerID;
 		SQLiteQuery qr = new SQLiteQuery(DB.Instance.db,query);
 		List<int> upgradeListNTypes = new List<int>();
+		List<int> upgradeListNPlayers = new List<int>();
 		while (qr.Step()) {
 			upgradeListNTypes.Add(qr.GetInteger("nTypeID"));
+			upgradeListNPlayers.Add(qr.GetInteger("nPlayer"));
 		}
 		qr.Release();
 	
-		foreach (int nUpgradeTypeID in upgradeListNTypes) {		
+		for (int i = 0; i < upgradeListNTypes.Count; i++) {
+			int nUpgradeTypeID = upgradeListNTypes[i], nPlayer = upgradeListNPlayers[i];
 			query = "SELECT * FROM UpgradeTypes JOIN Upgrades ON (UpgradeTypes.nID = Upgrades.nTypeID) " +
-					"WHERE UpgradeTypes.nID = " + nUpgradeTypeID;
+					"WHERE UpgradeTypes.nID = " + nUpgradeTypeID + " AND Upgrades.nCareerID = " + nCareerID + " AND Upgrades.nPlayer = " + nPlayer;
 			 qr = new SQLiteQuery(DB.Instance.db,query);
 			
 			print("DEBUG: " + query);
@@ -143,7 +146,7 @@ public class UpgradesController : MessengerEnabledBehavior {
 		
 				float elapsedTime = (float) qr.GetDouble("fElapsedTime");
 				if (qr.GetInteger("nActive") == 1) {
-					elapsedTime += TimeDiff(nUpgradeTypeID);
+					elapsedTime += TimeDiff(nUpgradeTypeID, nPlayer);
 				}
 				
 				Upgrade ug = Upgrade.Setup(elapsedTime,qr.GetInteger("nPlayer"),qr);
@@ -524,9 +527,10 @@ public class UpgradesController : MessengerEnabledBehavior {
 		qr.Release();
 	}
 	
-	float TimeDiff(int id) {
+	float TimeDiff(int id, int player) {
 		// returns seconds
-		string query = "SELECT strftime('%s','now') - strftime('%s',(SELECT sTimestamp FROM Upgrades WHERE nTypeID=" + id + ")) AS timeDiff";
+		string query = "SELECT strftime('%s','now') - strftime('%s',(SELECT sTimestamp FROM Upgrades WHERE nTypeID=" + id +
+				" AND nCareerID=" + Career.Instance.CareerID + " AND nPlayer=" + player + ")) AS timeDiff";
 		SQLiteQuery qr = new SQLiteQuery(DB.Instance.db,query);
 		qr.Step();
 		float ret = qr.GetInteger("timeDiff");

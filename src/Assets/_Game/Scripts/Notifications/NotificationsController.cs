@@ -52,9 +52,9 @@ public class NotificationsController : MessengerEnabledBehavior {
 
 	IEnumerator PollNotifications() {
         yield return null;
-		int nCareerID = Career.Instance.CareerID;
         while (true) {
             yield return new WaitForSeconds(pollTime);
+            int nCareerID = Career.Instance.CareerID;
 
             string query = "SELECT * FROM Notifications WHERE nCareerID = " + nCareerID.ToString();
             SQLiteQuery qr = new SQLiteQuery(DB.Instance.db, query);
