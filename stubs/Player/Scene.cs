@@ -284,14 +284,17 @@ public static class Scene
         box.center = new Vector3(0f, -0.5f, 0f);
     }
 
-    // Nine defensive zones: a trigger region (scaled box) and a player alignment point each.
+    // Nine defensive zones: a trigger region (scaled box) and a player alignment point each. The project's collision matrix
+    // keeps the zones' layer from meeting catch colliders: a zone counts the players' bodies only.
     static void Zones(Transform positioner)
     {
+        Physics.IgnoreLayerCollision(LayerMask.NameToLayer("DefensiveZone"), LayerMask.NameToLayer("CatchCollider"));
         for (int i = 0; i < 9; i++)
         {
             GameObject z = New("Zone" + i, positioner, false);
             GameObject region = New("ZoneTriggerRegion", z.transform, false);
             Add(region, "BoxCollider MeshRenderer");
+            region.layer = LayerMask.NameToLayer("DefensiveZone");
             region.GetComponent<BoxCollider>().isTrigger = true;
             New("PlayerAlignment", z.transform, false);
             Add(New("ZoneIDDisplay", z.transform, false), "TextMeshPro MeshRenderer");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: plain physics (rigidbodies, colliders, character controller, overlap events, raycasts).
+// Stand-in for Unity's engine: plain physics (rigidbodies, colliders, character controller, overlap events, layer collision matrix, raycasts).
 using System;
 using System.Collections.Generic;
 
@@ -135,6 +135,9 @@ namespace UnityEngine
         internal const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>(); // the project's layer collision matrix
+
+        public static void IgnoreLayerCollision(int layer1, int layer2) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Cast(ray, maxDistance, layerMask, null, out hitInfo);
@@ -161,7 +164,7 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
-        // Rigidbodies move, then overlapping pairs get OnTrigger/OnCollision Enter, Stay and Exit (triggers need a body or a controller).
+        // Rigidbodies move, then overlapping pairs (of layers the matrix lets meet) get OnTrigger/OnCollision Enter, Stay and Exit (triggers need a body or a controller).
         internal static void Simulate(float dt)
         {
             foreach (var g in EngineLoop.objects.ToArray())
@@ -175,7 +178,7 @@ namespace UnityEngine
                 {
                     Collider a = cols[i], b = cols[j];
                     Rigidbody ra = bodies[i], rb = bodies[j];
-                    if (ra != null && ra == rb) continue;
+                    if (ra != null && ra == rb || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     bool trig = a.isTrigger || b.isTrigger;
                     if (trig ? ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)
                              : (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
