@@ -185,6 +185,13 @@ public static class Scene
             c.cam = c.GetComponent<Camera>();
             c.camPathAnimator = c.GetComponent<CameraPathAnimator>();
         }
+        // the intro camera's opening flight (a blank clip of its length), whose events name the teams in turn and end the intro
+        var opening = new AnimationClip { name = "OpeningAnimation1", length = 10f };
+        foreach (string e in new[] { "1.5 ShowOffenseName", "4 DismissOffenseName", "5 ShowDefenseName", "8 DismissDefenseName", "10 animationEnded" })
+            opening.AddEvent(new AnimationEvent { time = float.Parse(e.Split(' ')[0]), functionName = e.Split(' ')[1] });
+        Named["IntroCamera"].GetComponent<Animation>().AddClip(opening, opening.name);
+        Make("UI2/Panel-IntroGraphics: UIMenuController_IntroGraphics", true); // the team title it names, hidden until then
+        Make("UI2/Panel-IntroGraphics/teamTitleLabel!: TextMeshProUGUI", true);
         var music = Named["AudioManager"].GetComponent<AudioManager>();
         music.audioLibrary = music.GetComponent<AudioLibrary>();
         music.backgroundMusicClip = new[] { new AudioClip { name = "MenuMusic", length = 90f } };

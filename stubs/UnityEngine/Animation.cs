@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: Animator (keeps its parameters and the state last played), legacy Animation, audio holders.
+// Stand-in for Unity's engine: Animator (keeps its parameters and the state last played), legacy Animation (plays a clip
+// by name at its speed, sending the clip's events to its object), audio holders.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -77,11 +78,27 @@ namespace UnityEngine
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
+    }
+
+    // A clip is art: here its length and its events only.
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+        public float length { get; set; }
+        public AnimationEvent[] events => _events.ToArray();
+        public void AddEvent(AnimationEvent evt) => _events.Add(evt);
+    }
+
     public class AnimationState
     {
         public string name;
         public float time, speed = 1f, length = 1f;
         public bool enabled;
+        public AnimationClip clip;
     }
 
     public class Animation : Behaviour
@@ -95,13 +112,36 @@ namespace UnityEngine
                 return s;
             }
         }
+        bool sampling;
+        public void AddClip(AnimationClip clip, string newName) => clips[newName] = new AnimationState { name = newName, clip = clip, length = clip.length };
         public bool Play() => Play("Default");
         public bool Play(string name, PlayMode mode = PlayMode.StopSameLayer)
         {
             Stop();
             AnimationState s = this[name];
             s.enabled = true;
+            if (s.clip != null && !sampling) { sampling = true; EngineLoop.OnFrame += Sample; }
             return true;
+        }
+
+        // Each frame while active, a playing clip moves on at its speed; the events it passes go to the object; at its end it stops.
+        void Sample()
+        {
+            if (destroyed) { EngineLoop.OnFrame -= Sample; return; }
+            if (!enabled || !gameObject.activeInHierarchy) return;
+            bool playing = false;
+            foreach (AnimationState s in new List<AnimationState>(clips.Values))
+            {
+                if (!s.enabled || s.clip == null) continue;
+                float from = s.time;
+                s.time += Time.deltaTime * s.speed;
+                bool end = s.time >= s.length;
+                foreach (AnimationEvent e in s.clip.events)
+                    if (s.enabled && e.time >= from && (e.time < s.time || end && e.time <= s.length)) gameObject.SendMessage(e.functionName);
+                if (end) { s.enabled = false; s.time = 0f; }
+                playing |= s.enabled;
+            }
+            if (!playing) { sampling = false; EngineLoop.OnFrame -= Sample; }
         }
         public void Stop() { foreach (var s in clips.Values) { s.enabled = false; s.time = 0f; } }
         public void Stop(string name) { if (clips.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0f; } }
