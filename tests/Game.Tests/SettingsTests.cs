@@ -28,7 +28,7 @@ public class SettingsTests
         string shown = h.Run("send __MenuControllers ShowPanel Settings", "send Panel-Settings MusicVolumeChange 0.3",
             "send Panel-Settings GamePlaySFXVolumeChanged 0.6", "send Panel-Settings QualitySettingsChanged 2", "send Panel-Settings ShadowToggle false",
             "send Panel-Settings VibrateToggle true", "wait 0.5", "send Panel-Settings ReplayToggle false", "show");
-        Assert.Contains("Replays: \"REPLAYS UNAVAILABLE\"", shown);
+        Assert.DoesNotContain("REPLAYS UNAVAILABLE", shown); // the replay recorder's stand-in runs
         Assert.Equal(0.3f, AudioController.GetCategoryVolume("Music"));
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
@@ -130,19 +130,24 @@ public class SettingsTests
     }
 
     [Fact]
-    public void ReplaysAndAdsReachTheirStandInsAndTheGameGoesOn()
+    public void AdsAreFetchedAndAReplayIsRecordedFromPreSnapToThePlaysEnd()
     {
         Host h = Play.Career();
         string log = Log(() => h.Run("send __GameData FreeAgency", "wait 3", "send Panel-FreeAgency BuyPlayer", "send Panel-Confirm ConfirmPressed", "wait 3",
             "send Panel-FreeAgency BackButtonPushed", "wait 3", "send Panel-TeamManager GoPlayButtonPressed", "wait 2", "send Panel-GameModes ChangeBracket 1", "wait 1",
-            "send tourneyController LaunchTournament", "wait 8", "send Panel-Skip Skip Scene", "wait 3", "send Panel-Playbook EveryplayButtonPressed"));
-        Assert.Contains("[Ads] preload interstitial ad for game_summary", log);
-        Assert.Contains("[Ads] preload incentivized ad for bonus_cash", log);
-        Assert.Contains("[Everyplay] no recording to play", log);
-        Assert.Contains("scene: GameRunning", h.Run("send Play1 PlaySelected", "wait 1.5", "send __Input SnapPressed", "wait 1", "show"));
+            "send tourneyController LaunchTournament", "wait 8", "send Panel-Skip Skip Scene", "wait 3"));
+        Assert.Contains("[Heyzap] no interstitial ad available for game_summary", log);
+        Assert.Contains("[Heyzap] no incentivized ad available for bonus_cash", log);
+        Assert.Contains("[Everyplay] recording started", Log(() => h.Run("send Play1 PlaySelected", "wait 1.5")));
+        Assert.True(Everyplay.IsRecording());
+        Assert.Equal("YOUR TEAM", Everyplay.metadata["team_name"]);
+        Assert.Equal(1, Everyplay.metadata["down"]);
+        h.Run("send __Input SnapPressed", "wait 1");
         Assert.Equal(GameplayController_Base.GameplayStates.PlayRunning, GameplayController_Base.Instance.CurrentState);
-        Assert.Empty(Everyplay.metadata);
-        Assert.False(GT_EveryplayController.Instance.IsReplayAvailable);
+        for (int i = 0; i < 30 && Everyplay.IsRecording(); i++) h.Run("wait 1");
+        Assert.False(Everyplay.IsRecording());
+        Assert.True(GT_EveryplayController.Instance.IsReplayAvailable);
+        Assert.Contains("[Everyplay] no video to play", Log(() => h.Run("send Panel-Playbook EveryplayButtonPressed")));
     }
 
     [Fact]

@@ -123,6 +123,36 @@ public class TourneyGameTests
     }
 
     [Fact]
+    public void IntroNamesTheTeamsAndEndsByItselfAndDownsRunWithoutExceptions()
+    {
+        Host h = Bracket(4);
+        var errors = new System.IO.StringWriter();
+        System.IO.TextWriter old = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            h.Run("send tourneyController LaunchTournament");
+            Until(h, () => h.Command("show").Contains("teamTitleLabel: \"YOUR TEAM\"")); // the offence first, in turn
+            Until(h, () => !h.Command("show").Contains("teamTitleLabel"));
+            string defence = new GT_Team(GameplayFileManagement.GetDefensiveTeam(SceneScript_Base.Instance.ActiveGame)).TeamName;
+            Until(h, () => h.Command("show").Contains("teamTitleLabel: \"" + defence + "\""));
+            Until(h, () => State == States.PlaySelection);
+            for (int play = 0; play < 2; play++)
+            {
+                h.Run("wait 1.5");
+                Snap(h);
+                h.Run("swipe 640 380 470 430");
+                UntilNextPlay(h);
+            }
+        }
+        finally
+        {
+            Console.SetError(old);
+        }
+        Assert.DoesNotContain("Exception", errors.ToString());
+    }
+
+    [Fact]
     public void FinalWonRaisesTheCareerLevelAndOpensTheNextTournament()
     {
         Play.Career();

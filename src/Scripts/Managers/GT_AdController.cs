@@ -33,9 +33,13 @@ public class GT_AdController
         Preload("interstitial", "game_summary");
     }
 
-    // The Heyzap stand-in has no ad network, so nothing is fetched.
+    // Heyzap fetches the placement's ad, which shows later when available.
     private void Preload(string adType, string placement)
     {
         Debug.Log("[Ads] preload " + adType + " ad for " + placement + " (publisher " + Heyzap.HeyzapAds.publisherId + ")");
+        if (adType == "incentivized")
+            Heyzap.HZIncentivizedAd.Fetch(placement);
+        else
+            Heyzap.HZInterstitialAd.Fetch(placement);
     }
 }
