@@ -66,7 +66,8 @@ public class MiniGameTests
         Assert.InRange(Clocks.Instance.GameTime - time, 4.8f, 5.01f);
     }
 
-    // A drive counts nothing until its objective is met; tiers need more than their score; survival is won when time runs out.
+    // A drive counts nothing until its objective is met; tiers need more than their score; survival is won when time runs out
+    // (the level ends by itself, its clock stopped).
     [Fact]
     public void TierAndObjectiveRules()
     {
@@ -86,10 +87,11 @@ public class MiniGameTests
             Assert.Equal(expected[i], keeper.FinalScoreTierLevel());
         }
 
-        Start(2);
-        Clocks.Instance.GameTime = 0f;
-        GameRules_Base.Instance.CheckRuleConditions();
+        host = Start(2);
+        Clocks.Instance.GameTime = 0.05f;
+        host.Command("wait 0.2");
         Assert.Equal(GameplayController_Base.GameplayStates.GameEnded, GameplayController_Base.Instance.CurrentState);
+        Assert.False(Clocks.Instance.ClockRunning);
         EngineLoop.Step();
         EngineLoop.Step();
         Assert.True(ScoreKeeper_Base.Instance.CheckObjectiveCompleted());

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The mini game's rules: after each pass, is the objective met, is the game over?
+// The mini game's rules: after each pass and when the clock runs out, is the objective met, is the game over?
 public class GameRules_Base : MonoBehaviour
 {
 	private static GameRules_Base _instance;
@@ -16,6 +16,25 @@ public class GameRules_Base : MonoBehaviour
 				_instance = GT_Helpers.GameplayController<GameRules_Base>();
 			}
 			return _instance;
+		}
+	}
+
+	// The mini game's clock reports no expiry of its own (Clocks_MiniGame1): the rules watch its ticks.
+	void OnEnable()
+	{
+		Clocks.UpdateClockDisplay += HandleUpdateClockDisplay;
+	}
+
+	void OnDisable()
+	{
+		Clocks.UpdateClockDisplay -= HandleUpdateClockDisplay;
+	}
+
+	void HandleUpdateClockDisplay(float gameTime)
+	{
+		if (gameTime <= 0f)
+		{
+			CheckRuleConditions();
 		}
 	}
 
@@ -51,6 +70,7 @@ public class GameRules_Base : MonoBehaviour
 		if (objective || cleared || limitReached)
 		{
 			GameplayController_Base.Instance.CurrentState = GameplayController_Base.GameplayStates.GameEnded;
+			Clocks.Instance.ClockRunning = false;
 		}
 	}
 }
