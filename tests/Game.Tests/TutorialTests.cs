@@ -96,6 +96,12 @@ public class TutorialTests
         Assert.Equal(1, RCPrefs.GetEncryptedInt("TutorialCompleted"));
         Assert.Equal(1, RCPrefs.GetEncryptedInt("TutorialGamePlayed"));
         Assert.Equal(100f, PlayerPrefs.GetFloat("Achievements_gt2_ac_trainingcamp"));
+
+        // The coach's PLAY: the tutorial game (a first start has no career yet) is fielded and runs its downs.
+        host.Run("send Panel-Characters ConfirmPressed", "wait 8", "send Panel-Skip Skip Scene", "wait 3");
+        shown = host.Run("send Play1 PlaySelected", "wait 1.5", "send __Input SnapPressed", "wait 8", "show");
+        Assert.Contains("mode: StandardGame  scene: GameRunning", shown);
+        Assert.Contains("down: 2 &", shown);
     }
 
     // A returning player starts in the menu; passing basics advance on the third throw, the bullet pass only on a bullet.

@@ -15,7 +15,8 @@ public class GameplayFileManagement
 		return GetOffensiveTeam(game) == game.Team1 ? game.Team2 : game.Team1;
 	}
 
-	// A fresh tutorial game (the career team against the defence of the last one, or a new one) made active and loaded.
+	// A fresh tutorial game made active and loaded: a full offence of its own (a new career's team lacks the third
+	// receiver a game needs, and a first start has no career yet) against the defence of the last one, or a new one.
 	public static void LaunchTutorialGame()
 	{
 		int careerID = Career.Instance.CareerID;
@@ -26,7 +27,7 @@ public class GameplayFileManagement
 		GT_Game game = GT_Game.GT_InsertNewGameInDB();
 		game.GameType = GT_Game.GameTypes.Tutorial;
 		game.CareerID = careerID;
-		game.Team1 = Career.Instance.CareerTeamID;
+		game.Team1 = PlayerFileManagement.GenerateTeam(1, 2, 0);
 		game.Team2 = defence.Count > 0 ? defence[0] : 0;
 		if (game.Team2 <= 0)
 		{
