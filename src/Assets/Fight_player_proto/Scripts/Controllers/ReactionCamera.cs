@@ -48,7 +48,7 @@ public class ReactionCamera : MessengerEnabledBehavior {
 		}
 		else
 		{
-			playerTarget = GameBallController_Base.Instance.BallCarrier.transform;
+			playerTarget = GameBallController_Base.Instance.BallCarrier != null ? GameBallController_Base.Instance.BallCarrier.transform : null;
 		}
 
 		if (playerTarget == null)
