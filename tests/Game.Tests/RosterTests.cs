@@ -52,6 +52,20 @@ public class RosterTests
     }
 
     [Fact]
+    public void BuyingTheLastFreeAgentListsTheNewAgentsOnce()
+    {
+        Host h = Play.Career();
+        h.Run("send __MenuControllers ShowTestUButton true");
+        for (int i = 0; i < 6; i++) h.Run("send TestPanelButton AddCash");
+        h.Run("send __GameData FreeAgency", "wait 3");
+        for (int i = 0; i < 3; i++) Buy(h);
+        string show = h.Run("send Panel-FreeAgency BuyPlayer", "send Panel-Confirm ConfirmPressed", "wait 6", "show");
+        string panel = show.Split('\n').Single(l => l.StartsWith("panel Panel-FreeAgency"));
+        Assert.Equal(FreeAgency.RetrieveCombinedFreeAgents().Count, panel.Split("playerNameLabel").Length - 1);
+        Assert.Contains("panel Panel-TeamManager", h.Run("send Panel-FreeAgency BackButtonPushed", "wait 3", "show"));
+    }
+
+    [Fact]
     public void PlaybookPagesDrawTheirPlaysFlipALockedPlayIsBoughtAndTheCoachsChoiceInAGameCostsItsFee()
     {
         Host h = Play.Career();

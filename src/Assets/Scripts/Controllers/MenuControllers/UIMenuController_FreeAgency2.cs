@@ -82,6 +82,7 @@ public class UIMenuController_FreeAgency2 : UIMenuController_Base
 		DestroyExistingSlots();
 		
 		DisableObjectRenderer();
+		_loadingFreeAgents = false;
 	}
 	
 	void	Update()
@@ -154,6 +155,8 @@ public class UIMenuController_FreeAgency2 : UIMenuController_Base
 
 	public void UpdateFreeAgents()
 	{
+		if(_loadingFreeAgents)
+			return;
 		StartCoroutine(delayLoad());
 	}
 
@@ -343,6 +346,16 @@ public class UIMenuController_FreeAgency2 : UIMenuController_Base
         if (renderedThumbs.Count != _scrollPlayerSlotList.Count)
         {
             Debug.LogError("Rendered Thumbs: " + renderedThumbs.Count + " swapPlayerList Count: " + _scrollPlayerSlotList.Count);
+            objectRenderer.ClearRenderedThumbnails();
+            foreach (GameObject go in availblePlayers)
+            {
+                if (go != null)
+                {
+                    PlayerFileManagement.UnloadPlayer(go.transform);
+                }
+            }
+            SetScrollWindowMessage(false, "Loading...");
+            _loadingFreeAgents = false;
             yield break;
         }
 
