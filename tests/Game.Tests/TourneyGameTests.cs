@@ -213,6 +213,20 @@ public class TourneyGameTests
     }
 
     [Fact]
+    public void BulletPassOffTheFieldIsNotThrownAndTheNextDownsPassIs()
+    {
+        Host h = InGame(7);
+        Snap(h);
+        h.Run("tap 640 715", "tap 640 715", "wait 1"); // a bullet pass (double tap) into the sky: no landing point on the field
+        Assert.Equal(0, StatsTracker.Instance.QB.attempts);
+        Messenger.ReportBallCarrierEvent(Messenger.BallCarrierEvents.Down, Team_Offense.Instance.QB);
+        UntilNextPlay(h);
+        Snap(h);
+        h.Run("swipe 640 380 470 430", "wait 1");
+        Assert.Equal(1, StatsTracker.Instance.QB.attempts);
+    }
+
+    [Fact]
     public void CatchDecisionDropsCatchesOrGivesTheBallToTheDefence()
     {
         Host h = InGame(12);

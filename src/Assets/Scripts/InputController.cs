@@ -1071,6 +1071,10 @@ public class InputController : MessengerEnabledBehavior
 		}
 		else
 		{
+			_isBulletPass = false;
+			isExecutingPass = false;
+			_postSnapPassDelay = false;
+			ResetMousePassItems();
 			yield break;
 		}		
 		
@@ -1087,6 +1091,10 @@ public class InputController : MessengerEnabledBehavior
 		
 		if (passorigina == null)
 		{
+			_isBulletPass = false;
+			isExecutingPass = false;
+			_postSnapPassDelay = false;
+			ResetMousePassItems();
 			yield break;
 		}
 
@@ -1590,7 +1598,7 @@ public class InputController : MessengerEnabledBehavior
 		
 		foreach (var guy in defenders)
 		{
-			if (Dist(ballPos, guy.transform.position) < Dist(ballPos, closestPlayerToBall.transform.position))
+			if (closestPlayerToBall == null || Dist(ballPos, guy.transform.position) < Dist(ballPos, closestPlayerToBall.transform.position))
 			{
 				closestPlayerToBall = guy;
 			}
