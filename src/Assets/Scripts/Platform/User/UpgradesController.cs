@@ -466,7 +466,7 @@ public class UpgradesController : MessengerEnabledBehavior {
 		if (upgrades==null) return;
 		for (int i = 0; i < upgrades.Count; i++) {
 			Upgrade u = (Upgrade)upgrades[i];
-			string query = "UPDATE Upgrades SET fElapsedTime=" + u.fElapsedTime + ", nActive=" + IsUpgrading + 
+			string query = "UPDATE Upgrades SET fElapsedTime=" + u.fElapsedTime.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", nActive=" + IsUpgrading + 
 				", sTimestamp=datetime('now') WHERE nCareerID=" + Career.Instance.CareerID + " AND nPlayer=" + u.nPlayerID +
 				" AND nTypeID=" + u.nID;
 			SQLiteQuery qr = new SQLiteQuery(DB.Instance.db,query);
