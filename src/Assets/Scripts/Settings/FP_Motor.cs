@@ -833,7 +833,6 @@ public class FP_Motor : MonoBehaviour
         {
             SpecialMove = SpecialMoves.None;
         }
-        SpecialMove = SpecialMoves.None;
     }
 
     public void Jump()
@@ -909,7 +908,7 @@ public class FP_Motor : MonoBehaviour
 
 
 
-            Quaternion dirToLookAt = Quaternion.LookRotation(transform.forward, targetVec);
+            Quaternion dirToLookAt = Quaternion.LookRotation(targetVec, Vector3.up);
             transform.FindChild("Rotator").transform.rotation = dirToLookAt;
         }
 
@@ -1154,7 +1153,7 @@ public class FP_Motor : MonoBehaviour
 
         if (_currentVelocity.sqrMagnitude > 2f)
         {
-            if (_rotator.transform.rotation.y > 180f) animationFloat *= -1;
+            if (_rotator.transform.rotation.eulerAngles.y > 180f) animationFloat *= -1;
         }
         else
         {
