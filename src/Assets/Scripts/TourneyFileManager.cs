@@ -130,11 +130,11 @@ public class TourneyFileManager : MonoBehaviour
 	{
 		string query = "UPDATE Tourneys SET nTourneyStatus = 1, nRound = 1 WHERE nTourneyLevel = " + tourneyLevel + " AND nCareerID = " + careerID;
 		DB.UpdateQuery (query);
-		int tourneyID = GetTourneyInt ("nTourneyID", tourneyLevel);
-		RemoveTourneyPlayers (tourneyID);
+		int tourneyID = GetTourneyInt ("nTourneyID", tourneyLevel, careerID);
+		RemoveTourneyPlayers (tourneyID, careerID);
 		RemoveTourneyTeams (tourneyID);
-		RemoveTourneyGames (tourneyID);
-		AssignRnd1Games (tourneyID);
+		RemoveTourneyGames (tourneyID, careerID);
+		AssignRnd1Games (tourneyID, careerID);
 	}
 	
 	/// <summary>
@@ -815,7 +815,7 @@ public class TourneyFileManager : MonoBehaviour
 		
 
 		// this fills the whole level in
-		query = "UPDATE Games Set nGameStatus = 0 WHERE Games.nTourneyID IN (SELECT Tourneys.nTourneyID FROM Tourneys WHERE Tourneys.nTourneyLevel = " + level + " )";
+		query = "UPDATE Games Set nGameStatus = 0 WHERE Games.nTourneyID IN (SELECT Tourneys.nTourneyID FROM Tourneys WHERE Tourneys.nTourneyLevel = " + level + " AND Tourneys.nCareerID = " + careerID + " )";
 		select = new SQLiteQuery (DB.Instance.db, query);
 		select.Step ();
 		select.Release ();
@@ -906,7 +906,7 @@ public class TourneyFileManager : MonoBehaviour
 			return;
 		}
 		string query = "";
-		query = "SELECT nGameID, nGameStatus FROM Games JOIN Tourneys ON (Tourneys.nTourneyID = Games.nTourneyID) WHERE Tourneys.nTourneyLevel = " + tourneyLevel + " AND nTourneyBracketSlot = 6";
+		query = "SELECT nGameID, nGameStatus FROM Games JOIN Tourneys ON (Tourneys.nTourneyID = Games.nTourneyID) WHERE Tourneys.nTourneyLevel = " + tourneyLevel + " AND Tourneys.nCareerID = " + careerID + " AND nTourneyBracketSlot = 6";
 		SQLiteQuery selectGame = new SQLiteQuery (DB.Instance.db, query);
 
 		selectGame.Step ();
@@ -1212,7 +1212,7 @@ public class TourneyFileManager : MonoBehaviour
 		while (select.Step()) {
 			int gameID = select.GetInteger ("nGameID");
 			game = new GT_Game (gameID);
-			if (game.Team1 == careerID || game.Team2 == careerID) {
+			if (game.Team1 == Career.Instance.CareerTeamID || game.Team2 == Career.Instance.CareerTeamID) {
 				if (game.GameStatus == 0) {
 					game.GameStatus = 1;
 					game.DBSave ();
