@@ -82,6 +82,9 @@ public class UIMenuController_Characters2 : UIMenuController_Base
         if ( ! string.IsNullOrEmpty( confirmFunction ) ) {
             _functionName = confirmFunction;
             _functionArg = functionArg;
+        } else {
+            _functionName = null;
+            _functionArg = functionArg;
         }
 
         if(functionTarget != null) {
