@@ -117,7 +117,7 @@ public class CatchDecider : MessengerEnabledBehavior {
 			float positionDropModifier = 1.0f;
 			
 			
-			float defenderDist = Vector3.Distance(defensive.transform.position, defensive.transform.position);
+			float defenderDist = Vector3.Distance(defensive.transform.position, offensive.transform.position);
 			float defenderTipDist = Vector3.Distance(defensive.transform.position, _football.transform.position);
 			
 			positionDropModifier = defenderTipDist < defenderDist ? 1.0f : .4f;
