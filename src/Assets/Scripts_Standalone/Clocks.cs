@@ -97,7 +97,7 @@ public class Clocks
 	}
 	
 	public void AddBonusTime(float bonusTime) {
-		StartCoroutine("TimeBonus", bonusTime);
+		StartCoroutine(TimeBonus((int)bonusTime));
 	}
 	
 	#endregion
