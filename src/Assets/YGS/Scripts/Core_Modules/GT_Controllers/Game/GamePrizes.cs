@@ -54,6 +54,7 @@ public class GamePrizes : MessengerEnabledBehavior
 			print ("This would be another type of game");
 			lossBonusValue = 100;
   		  	winBonusValue = 150;
+			QBRatingBonusValue = 100;
 			_passingYardBonusMultiplier = 1f;
 			_touchDownBonusMultiplier = 1f;
 		}
@@ -93,7 +94,7 @@ public class GamePrizes : MessengerEnabledBehavior
 	{
 		if(qbRating >= 100)
 		{
-			return 100;	
+			return QBRatingBonusValue;	
 		}
 		else
 		{
