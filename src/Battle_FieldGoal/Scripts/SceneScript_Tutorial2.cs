@@ -398,6 +398,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 	private IEnumerator ResetBasicPass(Football football)
 	{
 		yield return new WaitForSeconds(1f);
+		if (CurrentTutorialState != TutorialStates.BasicPass && CurrentTutorialState != TutorialStates.BulletPass) yield break;
 		
 		// throw away ball (my method thinks ball is not lauched)
 
@@ -1312,7 +1313,7 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 			if (CurrentTutorialState == TutorialStates.ReceiverPass1) ResetReceiver1(football);
 		}
 		
-		if (CurrentTutorialState == TutorialStates.HotRoutes)
+		else if (CurrentTutorialState == TutorialStates.HotRoutes)
 		{
 			_tutorialAttempts++;
 			Messenger.ReportGameplayEvent(Messenger.GameplayEvents.PlayEnd);
@@ -1382,15 +1383,15 @@ public class SceneScript_Tutorial2 : SceneScript_Base
 			yield return new WaitForSeconds(0f);
 			Messenger.ReportGameplayEvent(Messenger.GameplayEvents.PlayEnd);
 			yield return new WaitForSeconds(1.3f);
-			ResetReceiver1(null);
+			if (CurrentTutorialState == TutorialStates.ReceiverPass1) ResetReceiver1(null);
 		}
 		
-		if (CurrentTutorialState == TutorialStates.HotRoutes)
+		else if (CurrentTutorialState == TutorialStates.HotRoutes)
 		{
 			yield return new WaitForSeconds(0f);
 			Messenger.ReportGameplayEvent(Messenger.GameplayEvents.PlayEnd);
 			yield return new WaitForSeconds(1.3f);
-			ResetHotroutes(null);
+			if (CurrentTutorialState == TutorialStates.HotRoutes) ResetHotroutes(null);
 		}
 		
 		yield return null;
