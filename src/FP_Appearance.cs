@@ -88,7 +88,7 @@ public class FP_Appearance : MonoBehaviour {
 
     public void UpdatePlayerVisor(int visorType)
     {
-        UpdateVisor(visorType, gameObject);
+        UpdateVisor(visorType, _visor);
     }
 
     public void HighlightPlayer()
