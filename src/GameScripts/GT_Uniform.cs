@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 
 [System.Serializable]
@@ -78,10 +79,10 @@ public class GT_Uniform {
 
 	public static string ColorToString(Color inputColor)
 	{
-		string currCol = inputColor.r.ToString() +"," ;
-		currCol += inputColor.g.ToString()+"," ;
-		currCol += inputColor.b.ToString()+"," ;
-		currCol += inputColor.a.ToString();
+		string currCol = inputColor.r.ToString(CultureInfo.InvariantCulture) +"," ;
+		currCol += inputColor.g.ToString(CultureInfo.InvariantCulture)+"," ;
+		currCol += inputColor.b.ToString(CultureInfo.InvariantCulture)+"," ;
+		currCol += inputColor.a.ToString(CultureInfo.InvariantCulture);
 
 		return currCol;
 	}
@@ -92,7 +93,7 @@ public class GT_Uniform {
 
 		result = colorString.Split (charSeparators);
 
-		Color newColor = new Color(){r=float.Parse(result[0]),g=float.Parse(result[1]), b=float.Parse(result[2]), a=float.Parse(result[3])};
+		Color newColor = new Color(){r=float.Parse(result[0], CultureInfo.InvariantCulture),g=float.Parse(result[1], CultureInfo.InvariantCulture), b=float.Parse(result[2], CultureInfo.InvariantCulture), a=float.Parse(result[3], CultureInfo.InvariantCulture)};
 
 		return newColor;
 	}
