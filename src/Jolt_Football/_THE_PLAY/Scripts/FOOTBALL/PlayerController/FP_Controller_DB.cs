@@ -606,7 +606,7 @@ public class FP_Controller_DB : FP_Controller_Base
             receiverB = receiverA;
             receiverA = Team_Offense.Instance.Y_Receiver;
         }
-        receiverB = Team_Offense.Instance.Y_Receiver;
+        else { receiverB = Team_Offense.Instance.Y_Receiver; }
         if (Team_Offense.Instance.Z_Receiver.transform.position.z > receiverA.transform.position.z)
         {
             receiverB = receiverA;
