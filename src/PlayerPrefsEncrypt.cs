@@ -71,7 +71,7 @@ public class PanelController : MessengerEnabledBehavior {
 		
 		yield return new WaitForSeconds(_dismissTime);
 		
-		if(panelToDismiss != null) {
+		if(panelToDismiss != null && panelToDismiss != _currentPanel) {
 			panelToDismiss.gameObject.SetActive(false);
 		}
 	}
@@ -83,9 +83,11 @@ public class PanelController : MessengerEnabledBehavior {
 			
 		}
 		
+		bool wasCurrent = panelToDismiss == _currentPanel;
+		
 		yield return new WaitForSeconds(_dismissTime);
 		
-		if(panelToDismiss != null) {
+		if(panelToDismiss != null && (wasCurrent || panelToDismiss != _currentPanel)) {
 			panelToDismiss.gameObject.SetActive(false);
 		}
 	}

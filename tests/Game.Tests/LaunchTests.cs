@@ -42,6 +42,20 @@ public class LaunchTests
     }
 
     [Fact]
+    public void OldPanelShownAgainWhileItIsBeingDismissedStaysShown()
+    {
+        Host host = Play.Fresh();
+        foreach (string panel in new[] { "Panel-Cash", "Panel-Balance", "Panel-Cash" }) PanelController.Instance.ShowPanel(panel);
+        host.Run("wait 1");
+        Assert.True(GT_Helpers.FindInactiveObject(Settings.UIRoot, "Panel-Cash").activeSelf);
+        Assert.False(GT_Helpers.FindInactiveObject(Settings.UIRoot, "Panel-Balance").activeSelf);
+
+        foreach (string panel in new[] { "Panel-Balance", "Panel-Cash" }) PanelController.Instance.ShowPanelBackwards(panel);
+        host.Run("wait 1");
+        Assert.True(GT_Helpers.FindInactiveObject(Settings.UIRoot, "Panel-Cash").activeSelf);
+    }
+
+    [Fact]
     public void NewCareerHasTheStartingTeamAndFreeAgents()
     {
         Host host = Play.Fresh();
