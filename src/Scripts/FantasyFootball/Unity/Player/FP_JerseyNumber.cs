@@ -12,12 +12,17 @@ public class FP_JerseyNumber : MonoBehaviour
     public int Number
     {
         get { return _number; }
-        set { _number = Mathf.Clamp(value, 0, 99); }
+        set
+        {
+            _number = Mathf.Clamp(value, 0, 99);
+            if (_jerseyNumbersMaterial != null)
+                UpdateNumber();
+        }
     }
 
     private void Start()
     {
-        _jerseyNumbersMaterial = GetComponent<Renderer>().sharedMaterial;
+        _jerseyNumbersMaterial = Application.isPlaying ? GetComponent<Renderer>().material : GetComponent<Renderer>().sharedMaterial;
         UpdateNumber();
     }
 
