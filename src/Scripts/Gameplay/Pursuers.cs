@@ -95,7 +95,7 @@ public class Pursuers : MessengerEnabledBehavior
 
 	public Transform ClosestPursuer( Vector3 ThisLocation )
 	{
-		SortByDistance();
+		SortByDistanceToPoint( ThisLocation );
 
 		if (_pursuerList.Count > 0)
 		{
