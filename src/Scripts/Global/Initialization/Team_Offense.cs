@@ -134,10 +134,14 @@ public class Team_Offense : Team_Base
             if( p == null)
             {
                 Debug.Log( "Team Id : " + curTeam.TeamID);
+                Z_Receiver = null;
             }
-            Z_Receiver = p.GetComponent<FP_Controller_Base>();
-            p.name = "Z_Receiver";
-            playerList.Add(Z_Receiver.gameObject);
+            else
+            {
+                Z_Receiver = p.GetComponent<FP_Controller_Base>();
+                p.name = "Z_Receiver";
+                playerList.Add(Z_Receiver.gameObject);
+            }
         }
 
         ChangeUniforms(curTeam.Uniform);
