@@ -208,6 +208,9 @@ public class EventController : MessengerEnabledBehavior {
 
         sql.Release();
 
+        if (possibleMessagesMessages.Count == 0)
+            return;
+
         int chosenMessageChainID = possibleMessagesMessages[Random.Range(0, possibleMessagesMessages.Count)];
 
         sQuery = "SELECT * " +
@@ -252,9 +255,12 @@ public class EventController : MessengerEnabledBehavior {
                 possibleMessages.Add(sql.GetInteger("nMessageID"));
             }
 
-            replyChainID = possibleMessages[Random.Range(0, possibleMessages.Count)];
-
             sql.Release();
+
+            if (possibleMessages.Count == 0)
+                return;
+
+            replyChainID = possibleMessages[Random.Range(0, possibleMessages.Count)];
         }
 
         sQuery = "SELECT * " +
