@@ -317,7 +317,7 @@ public class StatsTracker : MessengerEnabledBehavior
 		float numberOfCompletionsPerAttempt = Mathf.Clamp( ( completions / attempts - 0.3f ) * 5f, 0f, 2.375f );
 		float numberOfYardsPerAttempt = Mathf.Clamp( ( yards / attempts - 3 ) * 0.25f, 0f, 2.375f );
 		float numberOfTouchdownsPerAttempt = Mathf.Clamp( touchdowns / attempts * 20, 0f, 2.375f );
-		float interceptionsPerAttempt = 2.375f - ( interceptions / attempts * 25 );
+		float interceptionsPerAttempt = Mathf.Max( 2.375f - ( interceptions / attempts * 25 ), 0f );
 		// Throw interceptionsPerAttempt out if it is over the cap (because that is what we are supposed to do)
 		if ( interceptionsPerAttempt > 9.5f )
 		{

@@ -227,6 +227,12 @@ public class TourneyGameTests
     }
 
     [Fact]
+    public void PasserRatingCountsInterceptionsPastTheCapAsNothing()
+    {
+        Assert.Equal(68.75f, StatsTracker.QBRating(10f, 10f, 0f, 5f, 100f), 2); // completions 2.375, yards 1.75, interceptions 0
+    }
+
+    [Fact]
     public void CatchDecisionDropsCatchesOrGivesTheBallToTheDefence()
     {
         Host h = InGame(12);
