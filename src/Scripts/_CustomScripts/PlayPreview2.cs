@@ -376,7 +376,7 @@ public class PlayPreview2 : MessengerEnabledBehavior
         //Prevent from 1 WayPoint Routes
         if (routeWayPoints.Count < 2)
         {
-            return null;
+            return routePieces;
         }
 
 
