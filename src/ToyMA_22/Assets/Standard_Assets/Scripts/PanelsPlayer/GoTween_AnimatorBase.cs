@@ -113,8 +113,8 @@ public class GoTween_AnimatorBase {
 	
 	public virtual float To(Vector3 curVal) {
 		
-		if(!useRelative) {
-			return SoloVal(to) - SoloVal(curVal);
+		if(useRelative) {
+			return SoloVal(curVal) + SoloVal(to);
 		}
 		return SoloVal(to);
 	}
