@@ -11,13 +11,13 @@ public class GoTween_Rotator : GoTween_AnimatorBase {
 			_ltDescr = LeanTween.rotate(_go, ToV3(_go.transform.rotation.eulerAngles), duration);
 		}
 		else if(axis == Axis.X) {
-			_ltDescr = LeanTween.rotateAroundLocal(_go, Vector3.right, To(_go.transform.rotation.eulerAngles), duration);
+			_ltDescr = LeanTween.rotateAroundLocal(_go, Vector3.right, To(_go.transform.rotation.eulerAngles) - SoloVal(_go.transform.rotation.eulerAngles), duration);
 		}
 		else if(axis == Axis.Y) {
-			_ltDescr = LeanTween.rotateAroundLocal(_go, Vector3.up, To(_go.transform.rotation.eulerAngles), duration);
+			_ltDescr = LeanTween.rotateAroundLocal(_go, Vector3.up, To(_go.transform.rotation.eulerAngles) - SoloVal(_go.transform.rotation.eulerAngles), duration);
 		}
 		else if(axis == Axis.Z) {
-			_ltDescr = LeanTween.rotateAroundLocal(_go, _go.transform.forward, To(_go.transform.rotation.eulerAngles), duration);
+			_ltDescr = LeanTween.rotateAroundLocal(_go, Vector3.forward, To(_go.transform.rotation.eulerAngles) - SoloVal(_go.transform.rotation.eulerAngles), duration);
 		}
 	}
 	
