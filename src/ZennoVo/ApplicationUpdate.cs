@@ -726,10 +726,15 @@ public class ApplicationUpdate : MonoBehaviour
 
     static public void CopyTableFromBundle2(SQLiteDB persistentDB, string tableName)
     {
-        string deleteString = "DROP TABLE " + tableName;
+        string deleteString = "DROP TABLE IF EXISTS " + tableName;
         SQLiteQuery qr = new SQLiteQuery(persistentDB, deleteString);
         qr.Step();
         qr.Release();
+
+        qr = new SQLiteQuery(persistentDB, "SELECT sql FROM bundleDB.sqlite_master WHERE type='table' AND name='" + EscapeSqlText(tableName, "'") + "';");
+        string createString = qr.Step() ? qr.GetString("sql") : string.Empty;
+        qr.Release();
+        CreateTable(persistentDB, createString);
 
         string copyQueryString = "INSERT INTO " + tableName + " SELECT * FROM bundleDB." + tableName + ";";
         qr = new SQLiteQuery(persistentDB, copyQueryString);
