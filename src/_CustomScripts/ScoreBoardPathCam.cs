@@ -89,7 +89,7 @@ public class ScoreBoardPathCam : MonoBehaviour
             camPathAnimator.orientationTarget = target;
 
 
-            camPathAnimator.orientationMode = CameraPathAnimator.orientationModes.fixedPoint;
+            camPathAnimator.orientationMode = CameraPathAnimator.orientationModes.targetWorldPositon;
 
         }
         else
