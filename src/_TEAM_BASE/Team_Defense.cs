@@ -99,10 +99,10 @@ public class Team_Defense : Team_Base {
 			delayTimer -= Time.deltaTime;
 			yield return null;
 		}
-		X_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB1Assignments.Shift, CurrentPlay.DB1Assignments.Zones);
-		Y_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB2Assignments.Shift, CurrentPlay.DB2Assignments.Zones);
-		Z_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB3Assignments.Shift, CurrentPlay.DB3Assignments.Zones);
-		LB.SetDefenderAndZoneAssignments(CurrentPlay.LBAssignments.Shift, CurrentPlay.LBAssignments.Zones);
+		if (X_DB != null) X_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB1Assignments.Shift, CurrentPlay.DB1Assignments.Zones);
+		if (Y_DB != null) Y_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB2Assignments.Shift, CurrentPlay.DB2Assignments.Zones);
+		if (Z_DB != null) Z_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB3Assignments.Shift, CurrentPlay.DB3Assignments.Zones);
+		if (LB != null) LB.SetDefenderAndZoneAssignments(CurrentPlay.LBAssignments.Shift, CurrentPlay.LBAssignments.Zones);
 		
 	}
 	
@@ -121,10 +121,10 @@ public class Team_Defense : Team_Base {
 		float rv = UnityEngine.Random.value;
 		bool lineBackerInCoverage = false;
 		
-		X_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB1Assignments.PassRush, CurrentPlay.DB1Assignments.PassRushZones);
-		Y_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB2Assignments.PassRush, CurrentPlay.DB2Assignments.PassRushZones);
-		Z_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB3Assignments.PassRush, CurrentPlay.DB3Assignments.PassRushZones);
-		LB.SetDefenderAndZoneAssignments(CurrentPlay.LBAssignments.PassRush, CurrentPlay.LBAssignments.PassRushZones);
+		if (X_DB != null) X_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB1Assignments.PassRush, CurrentPlay.DB1Assignments.PassRushZones);
+		if (Y_DB != null) Y_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB2Assignments.PassRush, CurrentPlay.DB2Assignments.PassRushZones);
+		if (Z_DB != null) Z_DB.SetDefenderAndZoneAssignments(CurrentPlay.DB3Assignments.PassRush, CurrentPlay.DB3Assignments.PassRushZones);
+		if (LB != null) LB.SetDefenderAndZoneAssignments(CurrentPlay.LBAssignments.PassRush, CurrentPlay.LBAssignments.PassRushZones);
 		
 		DefensivePlay cp = CurrentPlay;
 		
@@ -134,7 +134,7 @@ public class Team_Defense : Team_Base {
 		
 		FP_Controller_Base blitzer = null;
 		
-		if (LB.DefensiveCover == DefenderAssignments.Cover.Zone){
+		if (LB != null && LB.DefensiveCover == DefenderAssignments.Cover.Zone){
 			lineBackerInCoverage = true;
 		}
 		
@@ -146,7 +146,7 @@ public class Team_Defense : Team_Base {
 			blitzer = RandomAvailableBlitzer(availableBlitzers);
 		}
 		
-		blitzer.RushThePasser();
+		if (blitzer != null) blitzer.RushThePasser();
 		
 		yield return null;
 	}
@@ -156,16 +156,16 @@ public class Team_Defense : Team_Base {
 		
 		List<FP_Controller_Base> outBlitzers = new List<FP_Controller_Base>();
 		
-		if (dp.DB1Assignments.Blitzer){
+		if (dp.DB1Assignments.Blitzer && Instance.X_DB != null){
 			outBlitzers.Add(Instance.X_DB);
 		}
-		if(dp.DB2Assignments.Blitzer){
+		if(dp.DB2Assignments.Blitzer && Instance.Y_DB != null){
 			outBlitzers.Add(Instance.Y_DB);
 		}
-		if (dp.DB3Assignments.Blitzer){
+		if (dp.DB3Assignments.Blitzer && Instance.Z_DB != null){
 			outBlitzers.Add(Instance.Z_DB);
 		}
-		if (dp.LBAssignments.Blitzer){
+		if (dp.LBAssignments.Blitzer && Instance.LB != null){
 			outBlitzers.Add(Instance.LB);
 		}
 		
