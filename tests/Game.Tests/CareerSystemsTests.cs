@@ -1,4 +1,4 @@
-// Issue 8: upgrades, energy, bonuses and prizes, character dialogues, notifications, run from the Player's scene.
+// Upgrades, energy, bonuses and prizes, character dialogues, notifications, run from the Player's scene.
 using System;
 using System.Globalization;
 using System.Linq;

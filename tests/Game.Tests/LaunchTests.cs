@@ -1,4 +1,4 @@
-// Jobs 1-3: launch to the main menu, menu navigation, the career made on the first run.
+// Launch to the main menu, menu navigation, the career made on the first run.
 using System.Text.RegularExpressions;
 using Xunit;
 

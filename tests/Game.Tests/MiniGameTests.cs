@@ -1,4 +1,4 @@
-// Issue 11, mini game 1: levels played from the Player, and the scoring, tier and rule checks they rest on.
+// Mini game 1: levels played from the Player, and the scoring, tier and rule checks they rest on.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;

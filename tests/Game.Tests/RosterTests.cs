@@ -1,4 +1,4 @@
-// Issue 7: team manager, free agency, playbook and uniforms, run from the Player's scene on a career the start made.
+// Team manager, free agency, playbook and uniforms, run from the Player's scene on a career the start made.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 24: components the scene carries (field labels, name plates, scoreboard cameras) running in a standard game.
+// Components the scene carries (field labels, name plates, scoreboard cameras) running in a standard game.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 9: settings and info, share, store, replays and ads, audio, update and wipe, developer tools (jobs 17-23).
+// Settings and info, share, store, replays and ads, audio, update and wipe, developer tools.
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 10: the tournament and the standard game, played from the menu through the Player's scene.
+// The tournament and the standard game, played from the menu through the Player's scene.
 using System;
 using System.Linq;
 using PathologicalGames;

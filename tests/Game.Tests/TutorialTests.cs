@@ -1,4 +1,4 @@
-// Issue 12, the directed tutorial: SceneScript_Tutorial2's drills played from the Player, and the stage rules they rest on.
+// The directed tutorial: SceneScript_Tutorial2's drills played from the Player, and the stage rules they rest on.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
