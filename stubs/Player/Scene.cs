@@ -66,7 +66,7 @@ public static class Scene
         "UI2/Panel-TeamManager/swapPlayerController!: UI_SwapPlayerController", "UI2/Panel-Uniforms/thumbGrid/Thumb*8: UI_UniformThumbnail",
         "UI2/Panel-Uniforms/thumbGrid: GridLayoutGroup UIGridAdjustments numberOfRows=2 UILayoutMatchParentSize", "UI2/Joystick: GT_JoystickController",
         "UI2/Panel-MainMenu/buttonGroup: Animator UIElementAnimatorControl startState=OnEnable",
-        "UI2/Panel-Playbook/playPanelRoot/Play*12/priceGroup/priceText: TextMeshProUGUI", "UI2/TestPanelButton!: UIMenuConttoller_TestUI",
+        "UI2/Panel-Playbook/playPanelRoot/Play*12/priceGroup/priceText: TextMeshProUGUI", "UI2/TestPanelButton!: UIMenuController_TestUI",
         "UI2/Panel-Settings/vibrateSlot/Vibrate: Toggle", "UI2/Panel-Settings/shadowsSlot/Shadows: Toggle",
         "UI2/Panel-Settings/recordReplaysSlot/Replays: Toggle TextMeshProUGUI", "UI2/Panel-Settings/replayFaceCamSlot/FaceCam: Toggle TextMeshProUGUI",
         "UI2/Panel-Settings/musicSlot/Music: Slider", "UI2/Panel-Settings/soundFXSlot/SoundFX: Slider", "UI2/Panel-Settings/qualitySlot/Quality: Slider",

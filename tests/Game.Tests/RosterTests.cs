@@ -86,6 +86,7 @@ public class RosterTests
         Assert.Equal(2, PlayStatus(3));
         Assert.Contains("\"CURL DIG\" | playNameLabel: \"INS AND OUTS\" | priceText: \"2,100\"", h.Run("send Panel-Playbook ShowMediumPlaybook true", "wait 1", "show"));
         Assert.Contains("\"THREE VERTICALS\" | priceText: \"3,050\"", h.Run("send Panel-Playbook ShowLongPlaybook true", "wait 1", "show"));
+        Assert.Contains("playNameLabel: \"BOMB\"", h.Run("send Play11 NextPlay", "wait 1", "show")); // paged on from play 35 to the last, 36
 
         Assert.Contains("play: PlaySelection", h.Run("send __GameModeController ChangeMode Tutorial", "wait 2",
             "send __SceneScriptController_Tutorial(Clone) LaunchTutorialGame", "wait 8", "send Panel-Skip Skip Scene", "wait 4", "show"));

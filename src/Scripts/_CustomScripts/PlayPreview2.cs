@@ -732,7 +732,7 @@ public class PlayPreview2 : MessengerEnabledBehavior
 
     public void NextPlay()
     {
-        if (currentPlayNum < 35)
+        if (currentPlayNum < 36)
         {
             currentPlayNum++;
         }

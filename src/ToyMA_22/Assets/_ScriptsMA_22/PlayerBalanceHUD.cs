@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PlayerBlanceHUD : MonoBehaviour {
+public class PlayerBalanceHUD : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {

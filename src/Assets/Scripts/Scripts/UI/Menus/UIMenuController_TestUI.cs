@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UIMenuConttoller_TestUI : MonoBehaviour {
+public class UIMenuController_TestUI : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {

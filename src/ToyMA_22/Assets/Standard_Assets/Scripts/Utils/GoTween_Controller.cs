@@ -42,7 +42,9 @@ public class GoTweenController_Base : MonoBehaviour {
 	}
 	
 	public virtual void OnEnable()  {
-		
+		if(!shouldAnimate) {
+			StartAnimationSequence();
+		}
 	}
 	
 	protected virtual IEnumerator DelayStartAnimation(float delay) {

@@ -39,6 +39,13 @@ public class GoTween_Rotate : GoTweenController_Base {
 		StartNextAnimation(Animators);
 	}
 	
+	public override void StopAnimation() {
+		shouldAnimate = false;
+		foreach(GoTween_Rotator anim in Animators) {
+			anim.StopAnimation();
+		}
+	}
+	
 	public override void Stop() {
 		StopAnimation(Animators);
 	}

@@ -23,6 +23,13 @@ public class GoTween_Scale : GoTweenController_Base {
 		StartNextAnimation(Animators);        
 	}
 	
+	public override void StopAnimation() {
+		shouldAnimate = false;
+		foreach(GoTween_Scaler anim in Animators) {
+			anim.StopAnimation();
+		}
+	}
+	
 	public override void Stop() {
 		StopAnimation(Animators);
 	}
